@@ -1,0 +1,10 @@
+namespace PrintCENET
+{
+    ///<summary>PrintCE helper to align text.</summary>
+    public enum TextHorAlign : int
+    {
+        hLeft,
+        hRight,
+        hCenter,
+    }
+}

@@ -1,0 +1,8 @@
+namespace Quasavel.RENTELIO.Common.Security
+{
+    public enum SecurityModel
+    {
+        Closed,
+        Open
+    }
+}

@@ -1,0 +1,4 @@
+namespace Quasavel.RENTELIO.Common.Security
+{
+    public delegate void SecuritySettingsChangedDelegate(SecuritySettings pSecSet);
+}

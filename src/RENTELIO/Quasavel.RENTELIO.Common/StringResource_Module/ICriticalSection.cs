@@ -1,0 +1,7 @@
+namespace Quasavel.RENTELIO.Common
+{
+    public interface ICriticalSection
+    {
+        bool InCriticalSection { get; set; }
+    }
+}

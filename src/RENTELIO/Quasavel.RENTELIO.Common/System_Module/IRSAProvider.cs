@@ -1,0 +1,19 @@
+using System;
+
+namespace Quasavel.RENTELIO.Common.Authentication
+{
+    public interface IAuthenticationKeyProvder
+    {
+        System.Security.Cryptography.RSAParameters GetRSAKey();
+
+    }
+
+    /// <summary>
+    /// Interface for the RSA Provider.
+    /// </summary>
+    public interface IRSAProvider
+    {
+        byte[] SignHash(byte[] pHash, String pAlgorithm);
+        Boolean VerifyHash(byte[] pSignature, byte[] pHashToVerify, String pAlgorithm);
+    }
+}
