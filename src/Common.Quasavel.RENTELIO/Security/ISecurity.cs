@@ -64,9 +64,9 @@ namespace Quasavel.RENTELIO.Common.Security
 
         void ResetToDefault();
 
-        void CopyUser(TransferMode pMode, String pSrcFile, String pDstFile, Boolean pOverwrite);
+        void CopyUser(Security.TransferMode pMode, String pSrcFile, String pDstFile, Boolean pOverwrite);
 
-        void CopyUsers(TransferMode pMode, string pSrcFolder, string pDstFolder, bool pOverwrite, out List<User> pCopyConflicts);
+        void CopyUsers(Security.TransferMode pMode, string pSrcFolder, string pDstFolder, bool pOverwrite, out List<User> pCopyConflicts);
 
         Boolean ValidateUser(String pUserId, UInt32 pPin);
 

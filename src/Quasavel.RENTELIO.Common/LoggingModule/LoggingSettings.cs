@@ -42,7 +42,7 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
         public uint Version
         {
             get { return mVersion; }
-            internal set { mVersion = value; }
+            set { mVersion = value; }
         }
 
         /// <summary>

@@ -708,7 +708,7 @@ namespace Quasavel.RENTELIO.Common.Security
             auditableFile.Data = pUser;
 
             RSAFileIOHelper fileIO = new RSAFileIOHelper();
-            String filePath = String.Format("{0}\\{1}.{2}", mUserDataPath, auditableFile.Data.UserGuid, "user");
+            String filePath = Path.Combine(mUserDataPath, String.Format("{0}.{1}", auditableFile.Data.UserGuid, "user"));
             fileIO.WriteFile<AuditableFile<User>>(auditableFile, filePath.ToString(), Security.SecurityFileVersion,
                 pUser.UserGuid.ToString());
         }

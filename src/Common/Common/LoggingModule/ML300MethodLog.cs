@@ -50,6 +50,7 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
                 throw new NullReferenceException();
             }
 
+            mStrings = StringDictionary.GetDefaultResource();
            mLogEntries = new List<ML300LogEntry>();
             mMethodName = methodName;
             mML300Header = ml300Header;
@@ -173,7 +174,7 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
         /// Formats the MethodLog for printing.
         /// </summary>
         /// <returns>List of PrintItemRows that can be printed.</returns>
-        public List<PrintItemRow> FormatForPrinting()
+        public override List<PrintItemRow> FormatForPrinting()
         {
             PrintItemRow spacer = new PrintItemRow("");
 

@@ -149,6 +149,33 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
         }
 
         /// <summary>
+        /// Formats the method log for printing.
+        /// </summary>
+        /// <returns>List of PrintItemRows that can be printed.</returns>
+        public abstract List<PrintItemRow> FormatForPrinting();
+
+        /// <summary>
+        /// Lays the printed rows of this method log out on pages.
+        /// </summary>
+        /// <returns>The pages, each filled until it refuses a row.</returns>
+        List<PrintItemPage> IMethodLog.FormatForPrinting()
+        {
+            List<PrintItemPage> lPages = new List<PrintItemPage>();
+            PrintItemPage lPage = new PrintItemPage();
+            foreach (PrintItemRow lRow in FormatForPrinting())
+            {
+                if (!lPage.AddPrintItemRow(lRow))
+                {
+                    lPages.Add(lPage);
+                    lPage = new PrintItemPage();
+                    lPage.AddPrintItemRow(lRow);
+                }
+            }
+            lPages.Add(lPage);
+            return lPages;
+        }
+
+        /// <summary>
         /// Adds a signature to this method
         /// </summary>
         /// <param name="sig"></param>

@@ -57,6 +57,7 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
                 throw new NullReferenceException();
             }
 
+            mStrings = StringDictionary.GetDefaultResource();
             LogEntries = new List<QuickLogEntry>();
             mMethodName = methodName;
             mML300Header = ml300Header;
@@ -70,7 +71,7 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
         /// Formats the QuickLog for printing.
         /// </summary>
         /// <returns>List of PrintItemRows that can be printed.</returns>
-        public List<PrintItemRow> FormatForPrinting()
+        public override List<PrintItemRow> FormatForPrinting()
         {
             PrintItemRow spacer = new PrintItemRow("");
 

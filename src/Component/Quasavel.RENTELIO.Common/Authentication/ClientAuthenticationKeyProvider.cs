@@ -11,7 +11,7 @@ namespace Quasavel.RENTELIO.Common.Authentication
 @"<?xml version=""1.0"" encoding=""utf-16""?>
 <RSAParameters xmlns:xsi=""http://www.w3.org/2001/XMLSchema-instance"" xmlns:xsd=""http://www.w3.org/2001/XMLSchema"">
   <Exponent>AQAB</Exponent>
-  <Modulus>wehyYfCL0mjzJTsIs5hZz68vD+btMtoxE19NFIeAc1W5lw4gy94dxPkTXMEI+w9Az/Hjs2pjUWj0klhxAS8zI4XJ0+SSwPG+4oDy72WXzPceITogwsSFeTIZF+uJxqLtFpze2kzQufDyDVfrzgQjnzb7ZvzKrHN1LdTfbNB4YOE=</Modulus>
+  <Modulus>qmKYjHMQuD2DloU6r2zWK7++b7EpIXOzMiiW73piO3ACNAH1x9Hk9oLmUpVjOM4pVVZHpnMKPlw5+TBE/JCzFDeq3qVm4xaNprf0/XbpbXs6hHxUMo6gqYswqBdw7qAxrqHVWTk8e605f3WOVx50mlibOzDd7GS0S3CD4/Z+YLM=</Modulus>
 </RSAParameters>";
 		private RSAParameters mRSAClientKey;
 

@@ -10,6 +10,11 @@ namespace Quasavel.RENTELIO.Common.Printing
 	/// </summary>
 	public class PrintItemRow
 	{
+		/// <summary>
+		/// The full width of a row, the most that a row allows.
+		/// </summary>
+		public const int A4_ROW_WIDTH = 780;
+
 		public List<PrintItemColumn> PrintItemColumns
 		{
 			get

@@ -86,7 +86,7 @@ namespace Quasavel.RENTELIO.Common.Authentication
             using (RSACryptoServiceProvider aRSACryptoService = new RSACryptoServiceProvider())
             {
                 aRSACryptoService.ImportParameters(mServerKeyProvider.GetRSAKey());
-                signedHash = aRSACryptoService.SignHash(pHash, pAlgorithm);                
+                signedHash = aRSACryptoService.SignHash(pHash, CryptoConfig.MapNameToOID(pAlgorithm));                
             }
             return signedHash;
         }
@@ -105,7 +105,7 @@ namespace Quasavel.RENTELIO.Common.Authentication
             using (RSACryptoServiceProvider aRSACryptoService = new RSACryptoServiceProvider())
             {
                 aRSACryptoService.ImportParameters(mClientKeyProvider.GetRSAKey());
-                aReturn = aRSACryptoService.VerifyHash(pHashToVerify, pAlgorithm, pSignature);
+                aReturn = aRSACryptoService.VerifyHash(pHashToVerify, CryptoConfig.MapNameToOID(pAlgorithm), pSignature);
             }
             return aReturn;
         }

@@ -74,7 +74,7 @@ namespace Quasavel.RENTELIO.Common
                 return mDefaultName; 
             }
             // XML serialization support
-            internal set 
+            set 
             { 
                 mDefaultName = value; 
             }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using Quasavel.RENTELIO.Utilities.ExtensionMethods;
 
 namespace Quasavel.RENTELIO.Common
 {
@@ -33,7 +32,7 @@ namespace Quasavel.RENTELIO.Common
             string fileNameWithoutExtension = lRefFileInfo.Name.TrimEnd(lRefFileInfo.Extension.ToCharArray());
  
             // Remove the "Config" part of the file name and add underscore
-            fileNameWithoutExtension = "\\" + GetNameWithoutConfigCode(fileNameWithoutExtension) + "_";
+            fileNameWithoutExtension = Path.DirectorySeparatorChar + GetNameWithoutConfigCode(fileNameWithoutExtension) + "_";
             List<FileInfo> lAllFiles = new List<FileInfo>(lDirectory.GetFiles());
 
             List<FileInfo> lFilteredList = lAllFiles.FindAll(delegate(FileInfo file)

@@ -17,7 +17,6 @@ using Quasavel.RENTELIO.Common.FileIO;
 using Quasavel.RENTELIO.Common.Locator;
 using Quasavel.RENTELIO.Common.Printing;
 using Quasavel.RENTELIO.Common.StringResources;
-using Quasavel.RENTELIO.Utilities.FileIO;
 
 namespace Quasavel.RENTELIO.Common.LoggingModule
 {
@@ -372,7 +371,16 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
                 switch (fileType)
                 {                  
                     case "ML600MethodLog":
-                        
+                        ML600MethodLog ml600MethodLog = null;
+                        try
+                        {
+                            LogReader.ReadFile<ML600MethodLog>(filename, 1, out ml600MethodLog);
+                        }
+                        finally
+                        {
+                            // the log is read also when its signature does not match
+                            returnedLog = ml600MethodLog;
+                        }
                         break;
                 }
                 returnedLog.IntegrityConfirmed = true;

@@ -5,7 +5,6 @@ using System.Security.Cryptography.Xml;
 using System.Xml;
 using System.Security.Cryptography.X509Certificates;
 using System.Globalization;
-using Quasavel.RENTELIO.Common.NetUnitsTransfer;
 using Quasavel.RENTELIO.Common.Printing;
 using Quasavel.RENTELIO.Common.StringResources;
 
@@ -282,7 +281,7 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
                     DateTime startDateTime = this.ParseDateTime(this.mStartTime);
                     result = String.Format("{0:H:mm:ss}", startDateTime);
                     break;
-                case (int)eLoggedFields.Triggering:
+                case (int)eLoggedFields.Trigger:
                     if (!String.IsNullOrEmpty(this.mTriggering))
                     {
                         result = String.Format("{0}", mStrings.GetStringWithStoredCulture(this.mTriggering));
@@ -292,13 +291,13 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
                         result = String.Empty;
                     }
                     break;
-                case (int)eLoggedFields.TTLState:
+                case (int)eLoggedFields.TTLOutput:
                     result = String.Format("{0}", this.mTTLState);
                     break;
-                case (int)eLoggedFields.LeftSyringeVolAndValve:
+                case (int)eLoggedFields.LeftVolumeAndPosition:
                     result = String.Format("{0}/{1,-6}", PrintFormatter.FormatVolumeToMicroLiters(device.LeftSyringeVolume_nl),device.LeftValvePosition);
                     break;
-                case (int)eLoggedFields.RightSyringeVolAndValve:
+                case (int)eLoggedFields.RightVolumeAndPosition:
                     result = String.Format("{0}/{1,-6}", PrintFormatter.FormatVolumeToMicroLiters(device.RightSyringeVolume_nl),device.RightValvePosition);
                     break;
                 case (int)eLoggedFields.Duration:

@@ -19,7 +19,7 @@ namespace Quasavel.RENTELIO.Common.Security
             {
                 return mVersion;
             }
-            internal set
+            set
             {
                 mVersion = value;
             }
@@ -86,7 +86,7 @@ namespace Quasavel.RENTELIO.Common.Security
             {
                 return mSystemSecurity;
             }
-            internal set
+            set
             {
                 mSystemSecurity = value;
             }
@@ -99,7 +99,7 @@ namespace Quasavel.RENTELIO.Common.Security
             {
                 return mMaxLoginAttempts;
             }
-            internal set
+            set
             {
                 mMaxLoginAttempts = value;
             }
@@ -112,7 +112,7 @@ namespace Quasavel.RENTELIO.Common.Security
             {
                 return mPinExpiresWarning;
             }
-            internal set
+            set
             {
                 mPinExpiresWarning = value;
             }
@@ -125,7 +125,7 @@ namespace Quasavel.RENTELIO.Common.Security
             {
                 return mPinLife;
             }
-            internal set
+            set
             {
                 mPinLife = value;
             }

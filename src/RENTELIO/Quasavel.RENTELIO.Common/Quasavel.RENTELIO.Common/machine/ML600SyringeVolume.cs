@@ -17,6 +17,7 @@ namespace Quasavel.RENTELIO.Common
     v5000 = 9, 
     v10000 = 10, 
     v25000 = 11, 
-    v50000 = 12
+    v50000 = 12,
+    Default = 15
     }
 }

@@ -7,7 +7,8 @@ namespace Quasavel.RENTELIO.Common
     {
         DUAL_DISPENSER = 8,
         CONTINUOUS_DISPENSER = 9,
-        DUAL_DILUTER = 10
+        DUAL_DILUTER = 10,
+        Default = 0
     }
 
 }

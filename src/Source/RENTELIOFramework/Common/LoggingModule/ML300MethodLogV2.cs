@@ -7,9 +7,8 @@ using System.Xml.Serialization;
 using Quasavel.RENTELIO.Common.FileIO;
 using Quasavel.RENTELIO.Common.Locator;
 using Quasavel.RENTELIO.Common.Printing;
-using Quasavel.RENTELIO.Common.Security.RENTELIOSecurityException;
+using static Quasavel.RENTELIO.Common.Security.RENTELIOSecurityException;
 using Quasavel.RENTELIO.Common.StringResources;
-using Quasavel.RENTELIO.Utilities.Logging;
 
 namespace Quasavel.RENTELIO.Common.LoggingModule
 {
@@ -52,6 +51,7 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
             {
                 throw new NullReferenceException();
             }
+            mStrings = StringDictionary.GetDefaultResource();
             LogEntries = new List<ML300LogEntry>();
             mMethodName = methodName;
             mML300Header = ml300Header;
@@ -61,7 +61,7 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
             mIsReadOnly = false;
         }
 
-        public List<PrintItemRow> FormatForPrinting()
+        public override List<PrintItemRow> FormatForPrinting()
         {
             List<PrintItemRow> retVal = new List<PrintItemRow>();
             retVal.Add(new PrintItemRow(mStrings.GetStringWithStoredCulture("txtMethodInformation"), PrintFormatter.GetCenteredStringFormat(), FontStyle.Bold));

@@ -1,0 +1,4 @@
+using Xunit;
+
+// the registry, the working directory and the library's singletons are shared
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
