@@ -39,16 +39,21 @@ namespace Quasavel.RENTELIO.Common.Tests
             return lLog;
         }
 
+        public static WizardSettings Settings(string pInstruction)
+        {
+            WizardSettings lSettings = new WizardSettings();
+            lSettings.Instruction = pInstruction;
+            lSettings.LastUsedSettings = new WizardVersionSettings { Settings = new List<WizardSettingBase>() };
+            lSettings.AdvancedSettings = new WizardVersionSettings { Settings = new List<WizardSettingBase>() };
+            return lSettings;
+        }
+
         public static ML300MethodLogV2 ML300MethodLog(string pMethod, int pEntries)
         {
             ML300MethodLogV2 lLog = new ML300MethodLogV2(pMethod, "3.1", new ML300HeaderData(), new AuditHeaderData("admin", "01/02/2026 09:00:00"));
             for (int i = 0; i < pEntries; i++)
             {
-                WizardSettings lSettings = new WizardSettings();
-                lSettings.Instruction = "Entry " + i;
-                lSettings.LastUsedSettings = new WizardVersionSettings { Settings = new List<WizardSettingBase>() };
-                lSettings.AdvancedSettings = new WizardVersionSettings { Settings = new List<WizardSettingBase>() };
-                lLog.AddLogEntry(new ML300LogEntry(lSettings, 1, 0, new DateTime(2026, 1, 2, 10, 0, 0)));
+                lLog.AddLogEntry(new ML300LogEntry(Settings("Entry " + i), 1, 0, new DateTime(2026, 1, 2, 10, 0, 0)));
             }
             return lLog;
         }

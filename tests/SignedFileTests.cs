@@ -1,5 +1,5 @@
+using System;
 using System.IO;
-using Quasavel.RENTELIO.Common;
 using Quasavel.RENTELIO.Common.FileIO;
 using Xunit;
 
@@ -7,18 +7,52 @@ namespace Quasavel.RENTELIO.Common.Tests
 {
     public class SignedFileTests
     {
+        private readonly string mPath = Path.Combine(TestEnvironment.Start(), "entry.dat");
+        private readonly IRSAFileIOHelper mHelper = new RSAFileIOHelper();
+
         [Fact]
         public void WrittenFileReadsBackWithTypeAndVersion()
         {
-            string lPath = Path.GetTempFileName();
-            IRSAFileIOHelper lHelper = new RSAFileIOHelper();
-            lHelper.WriteFile(new AuditEntry(System.DateTime.Now, "admin"), lPath, 2, "Audit");
+            mHelper.WriteFile(new AuditEntry(DateTime.Now, "admin"), mPath, 2, "Audit");
 
             AuditEntry lRead;
-            lHelper.ReadFile(lPath, 2, out lRead);
+            mHelper.ReadFile(mPath, 2, out lRead);
             Assert.Equal("admin", lRead.UserId);
-            Assert.Equal("Audit", lHelper.GetFileType(lPath));
-            Assert.Equal(2, lHelper.GetFileVersion(lPath));
+            Assert.Equal("Audit", mHelper.GetFileType(mPath));
+            Assert.Equal(2, mHelper.GetFileVersion(mPath));
+        }
+
+        [Fact]
+        public void ChangedDataFailsTheSignatureCheck()
+        {
+            mHelper.WriteFile(new AuditEntry(DateTime.Now, "admin"), mPath, 1, "Audit");
+            byte[] lBytes = File.ReadAllBytes(mPath);
+            int lAt = System.Text.Encoding.UTF8.GetString(lBytes).IndexOf("admin");
+            lBytes[lAt] = (byte)'x';
+            File.WriteAllBytes(mPath, lBytes);
+
+            AuditEntry lRead;
+            Assert.Throws<HashNotEqualException>(() => mHelper.ReadFile(mPath, 1, out lRead));
+        }
+
+        [Fact]
+        public void AnotherVersionIsRefused()
+        {
+            mHelper.WriteFile(new AuditEntry(DateTime.Now, "admin"), mPath, 1, "Audit");
+
+            AuditEntry lRead;
+            Assert.Throws<VersionNotEqualException>(() => mHelper.ReadFile(mPath, 2, out lRead));
+        }
+
+        [Fact]
+        public void NoOverrideRefusesAnExistingFile()
+        {
+            mHelper.WriteFileNoOverride(new AuditEntry(DateTime.Now, "admin"), mPath, 1, "Audit");
+
+            Assert.Throws<IOException>(() => mHelper.WriteFileNoOverride(new AuditEntry(DateTime.Now, "eve"), mPath, 1, "Audit"));
+            AuditEntry lRead;
+            mHelper.ReadFile(mPath, 1, out lRead);
+            Assert.Equal("admin", lRead.UserId);
         }
     }
 }

@@ -237,9 +237,10 @@ namespace Quasavel.RENTELIO.Common.Security
                 System.Reflection.FieldInfo[] fieldInfoList = tempEnum.GetType().GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public);
                 for (int listIndex = 0; listIndex < fieldInfoList.Length; listIndex++)
                 {
-                    if (UserHasRole(user.UserID, (UserRole)listIndex))
+                    UserRole role = (UserRole)fieldInfoList[listIndex].GetValue(tempEnum);
+                    if (UserHasRole(user.UserID, role))
                     {
-                        rolesList.Add((UserRole)listIndex);
+                        rolesList.Add(role);
                     }
                 }
             }
@@ -830,7 +831,7 @@ namespace Quasavel.RENTELIO.Common.Security
 
                         if (property.PropertyType.BaseType.Name == "Enum")
                         {
-                            securityWriteKey.SetValue(property.Name, tempResult, RegistryValueKind.String);
+                            securityWriteKey.SetValue(property.Name, tempResult.ToString(), RegistryValueKind.String);
                         }
                     }
                     catch (Exception)
