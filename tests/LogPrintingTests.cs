@@ -1,9 +1,11 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
 using Quasavel.RENTELIO.Common.LoggingModule;
 using Quasavel.RENTELIO.Common.Printing;
+using Quasavel.RENTELIO.Common.StringResources;
 using Xunit;
 
 namespace Quasavel.RENTELIO.Common.Tests
@@ -86,6 +88,7 @@ namespace Quasavel.RENTELIO.Common.Tests
             ML300LogV2 lLog = new ML300LogV2("Dispense", LogData.User(), LogData.Controller(), new AuditHeaderData("admin", "x"));
             lLog.AddMethodLog(LogData.ML300MethodLog("Dispense", 15));
             lLog.IntegrityConfirmed = true;
+            StringDictionary.GetDefaultResource().SetCurrentCulture(new CultureInfo("de-DE"));
 
             lLogging.PrintLog(lLog);
 
@@ -98,6 +101,7 @@ namespace Quasavel.RENTELIO.Common.Tests
             Assert.Contains("\x1B*p1005x3105YPage 2 of 2", lPcl);
             Assert.Contains("Method Information", lPcl);
             Assert.DoesNotContain("FILE NOT AUTHENTIC", lPcl);
+            Assert.Equal("de-DE", StringDictionary.GetDefaultResource().CurrentCulture.Name);
         }
     }
 }

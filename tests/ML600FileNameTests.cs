@@ -60,6 +60,14 @@ namespace Quasavel.RENTELIO.Common.Tests
             Assert.Equal(new[] { lSaved }, ML600FileNameConfigParser.GetListOfFilesWithMatchingName(lWanted).Select(f => f.FullName));
             Assert.False(ML600FileNameConfigParser.FileExists(Path.Combine(lFolder, "Flush_10A9A000.hlf")));
             Assert.False(ML600FileNameConfigParser.FileExists(Path.Combine(lFolder, "missing", "Prime_10A9A000.hlf")));
+
+            // a plain name ending in the extension's letters; another method whose name starts the same
+            string lFill = Path.Combine(lFolder, "Fill_1A795000.xml");
+            File.WriteAllText(lFill, "");
+            File.WriteAllText(Path.Combine(lFolder, "Rinse_Long_08380000.xml"), "");
+            Assert.True(ML600FileNameConfigParser.FileExists(Path.Combine(lFolder, "Fill.xml")));
+            Assert.Equal(new[] { lFill }, ML600FileNameConfigParser.GetListOfFilesWithMatchingName(Path.Combine(lFolder, "Fill.xml")).Select(f => f.FullName));
+            Assert.False(ML600FileNameConfigParser.FileExists(Path.Combine(lFolder, "Rinse_1A795000.xml")));
         }
 
         [Fact]

@@ -40,7 +40,9 @@ namespace Quasavel.RENTELIO.Common.Tests
                 new WizardStringSetting { Key = "Name", CurrentValue = "A" },
                 new WizardTipSetting { Key = "Tip", Settings = new List<WizardSettingBase> { new WizardNumberSetting("Size", 5) } },
                 new DispenseStepsList { Key = "Steps", DispenseSteps = lSteps },
-                new WizardFlowRateSettingsDual("Rates", new WizardFlowRateSettings { CurrentValue = 1 }, new WizardFlowRateSettings { CurrentValue = 2 }) };
+                new WizardFlowRateSettingsDual("Rates", new WizardFlowRateSettings { CurrentValue = 1 }, new WizardFlowRateSettings { CurrentValue = 2, MinValue = 100, MaxValue = 9000 }),
+                new WizardFlowRateSettings { Key = "Rate", CurrentValue = 3, MinValue = 100, MaxValue = 9000 },
+                new WizardFlowRateSetting("Fast", 5000) };
 
             List<WizardSettingBase> lCopy = WizardSettingBase.CopyList(lOriginal);
             ((WizardNumberSetting)lOriginal[0]).CurrentValue = 0;
@@ -59,6 +61,10 @@ namespace Quasavel.RENTELIO.Common.Tests
             Assert.Single(((WizardTipSetting)lCopy[6]).Settings);
             Assert.Equal(1, ((DispenseStepsList)lCopy[7]).DispenseSteps.Rows.Count);
             Assert.Equal(2, ((WizardFlowRateSettingsDual)lCopy[8]).RightValue.CurrentValue);
+            Assert.Equal(9000, ((WizardFlowRateSettingsDual)lCopy[8]).RightValue.MaxValue);
+            Assert.Equal(100, ((WizardFlowRateSettings)lCopy[9]).MinValue);
+            Assert.Equal(9000, ((WizardFlowRateSettings)lCopy[9]).MaxValue);
+            Assert.Equal(5000, ((WizardFlowRateSetting)lCopy[10]).Value);
         }
 
         [Fact]

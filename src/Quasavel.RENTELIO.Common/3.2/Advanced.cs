@@ -93,6 +93,14 @@ namespace Quasavel.RENTELIO.Common
                 {
                     newList.Add(new WizardFlowRateSettingsDual((WizardFlowRateSettingsDual)s));
                 }
+                else if (s is WizardFlowRateSettings)
+                {
+                    newList.Add(new WizardFlowRateSettings((WizardFlowRateSettings)s));
+                }
+                else if (s is WizardFlowRateSetting)
+                {
+                    newList.Add(new WizardFlowRateSetting((WizardFlowRateSetting)s));
+                }
             }
             return newList;
         }

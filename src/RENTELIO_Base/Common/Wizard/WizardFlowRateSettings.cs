@@ -29,6 +29,8 @@ namespace Quasavel.RENTELIO.Common
         public WizardFlowRateSettings(WizardFlowRateSettings pOld)
         {
             CurrentValue = pOld.CurrentValue;
+            MinValue = pOld.MinValue;
+            MaxValue = pOld.MaxValue;
             Key = pOld.Key;
             if (pOld.PossibleValues != null)
             {

@@ -29,7 +29,7 @@ namespace Quasavel.RENTELIO.Common
         {
             FileInfo lRefFileInfo = new FileInfo(pFullFileNameAndPath);
             DirectoryInfo lDirectory = lRefFileInfo.Directory;
-            string fileNameWithoutExtension = lRefFileInfo.Name.TrimEnd(lRefFileInfo.Extension.ToCharArray());
+            string fileNameWithoutExtension = Path.GetFileNameWithoutExtension(lRefFileInfo.Name);
  
             // Remove the "Config" part of the file name and add underscore
             fileNameWithoutExtension = Path.DirectorySeparatorChar + GetNameWithoutConfigCode(fileNameWithoutExtension) + "_";
@@ -46,7 +46,7 @@ namespace Quasavel.RENTELIO.Common
         // Determines if the file exists checking for any matching config file.
 		public static bool FileExists(string pFullFileNameAndPath)
 		{
-			bool lRetVal = true;
+			bool lRetVal = false;
 			
 			try
 			{				
@@ -59,7 +59,7 @@ namespace Quasavel.RENTELIO.Common
                     // Check for the file name ignoring the configuration code.
                     FileInfo lRefFileInfo = new FileInfo(pFullFileNameAndPath);
                     DirectoryInfo lDirectory = lRefFileInfo.Directory;
-                    string fileNameWithoutExtension = lRefFileInfo.Name.TrimEnd(lRefFileInfo.Extension.ToCharArray());
+                    string fileNameWithoutExtension = Path.GetFileNameWithoutExtension(lRefFileInfo.Name);
 
                     // Remove the "Config" part of the file name and add underscore
                     fileNameWithoutExtension = "\\" + GetNameWithoutConfigCode(fileNameWithoutExtension) + "_";
@@ -72,7 +72,7 @@ namespace Quasavel.RENTELIO.Common
                     {
                         for (int i = 0; i < lFilteredList.Count; i++)
                         {
-                            string lFullFileNameWithoutExtension = lFilteredList[i].Name.TrimEnd(lFilteredList[i].Extension.ToCharArray());
+                            string lFullFileNameWithoutExtension = Path.GetFileNameWithoutExtension(lFilteredList[i].Name);
                             lFullFileNameWithoutExtension = "\\" + GetNameWithoutConfigCode(lFullFileNameWithoutExtension) + "_";
 
                             if (fileNameWithoutExtension.ToUpper() == lFullFileNameWithoutExtension.ToUpper())

@@ -305,9 +305,10 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
         {
             try
             {
+                CultureInfo lCulture = this.mStrings.CurrentCulture;
                 this.mStrings.SetCurrentCulture(new CultureInfo("en", false));
                 List<PrintItemPage> pages = log.FormatForPrinting();
-                this.mStrings.SetCurrentCulture(new CultureInfo(this.mStrings.CurrentCulture.TwoLetterISOLanguageName, false));
+                this.mStrings.CurrentCulture = lCulture;
                 PCLDirectPrint.PrintPages(pages, LPT1, this.LoggingSettings.CurrentProtocol);                
             }
             catch (Exception ex)
@@ -324,9 +325,10 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
         {
             try
             {
+                CultureInfo lCulture = this.mStrings.CurrentCulture;
                 this.mStrings.SetCurrentCulture(new CultureInfo("en", false));
                 List<PrintItemPage> pages = pLog.FormatForPrinting();
-                this.mStrings.SetCurrentCulture(new CultureInfo(this.mStrings.CurrentCulture.TwoLetterISOLanguageName, false));
+                this.mStrings.CurrentCulture = lCulture;
                 PCLDirectPrint.PrintPages(pages, LPT1, this.LoggingSettings.CurrentProtocol);                
             }
             catch (Exception ex)
@@ -343,9 +345,10 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
         {
             try
             {
+                CultureInfo lCulture = this.mStrings.CurrentCulture;
                 this.mStrings.SetCurrentCulture(new CultureInfo("en", false));
                 List<PrintItemPage> pages = pLog.FormatForPrinting();
-                this.mStrings.SetCurrentCulture(new CultureInfo(this.mStrings.CurrentCulture.TwoLetterISOLanguageName, false));
+                this.mStrings.CurrentCulture = lCulture;
                 PCLDirectPrint.PrintPages(pages, LPT1, this.LoggingSettings.CurrentProtocol);
             }
             catch (Exception ex)
