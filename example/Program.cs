@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using Microsoft.Win32;
 using Quasavel.RENTELIO.Common.LoggingModule;
 using Quasavel.RENTELIO.Common.Security;
 using Quasavel.RENTELIO.Common.StringResources;
@@ -31,6 +32,13 @@ namespace Quasavel.RENTELIO.Example
                 SettingsPath = Path.Combine(lFolder, "settings"),
                 ExternalSDCardPath = Directory.CreateDirectory(Path.Combine(lFolder, "sdcard")).FullName
             });
+            // the machine's signing key: this project's development key, where none is set yet
+            RegistryKey lKeys = Registry.LocalMachine.CreateSubKey(@"Software\Quasavel\Authentication");
+            if (lKeys.GetValue("ServerKey") == null)
+            {
+                lKeys.SetValue("ServerKey", File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ServerKey.xml")));
+            }
+            lKeys.Close();
             Logging lLogging = new Logging("ML600");
             LoggingSettings lSettings = lLogging.GetLoggingSettings();
             lSettings.LogDirectory = Path.Combine(lFolder, "sdcard", "MethodLogs") + Path.DirectorySeparatorChar;

@@ -77,10 +77,10 @@ namespace Quasavel.RENTELIO.Common.Tests
 
             lSecurity.SetUserRole("root", (uint)UserRole.Administrator);
             lSecurity.SetUserRole("root", (uint)UserRole.Operator);
-            Assert.Equal((uint)UserRole.Administrator, lSecurity.GetUser("root").Role);
-            Assert.Equal(new[] { UserRole.None, UserRole.Operator, UserRole.Configure, UserRole.UserManager, UserRole.Programmer, UserRole.Administrator },
+            Assert.Equal((uint)UserRole.Administrator, Open().GetUser("root").Role);
+            Assert.Equal(new[] { UserRole.Operator, UserRole.Configure, UserRole.UserManager, UserRole.Programmer, UserRole.Administrator },
                 lSecurity.GetUserRoles("root").ToArray());
-            Assert.Equal(new[] { UserRole.None, UserRole.Programmer }, lSecurity.GetUserRoles("ada").ToArray());
+            Assert.Equal(new[] { UserRole.Programmer }, lSecurity.GetUserRoles("ada").ToArray());
         }
 
         [Fact]
@@ -97,9 +97,12 @@ namespace Quasavel.RENTELIO.Common.Tests
         [Fact]
         public void WrongPinsLockTheAccountButSendAdminToPinReset()
         {
-            ISecurity lSecurity = WithUser(WithUser(Open(), "ada", 1111), "admin", 7913);
+            ISecurity lSecurity = WithUser(WithUser(WithUser(Open(), "ada", 1111), "bob", 2222), "admin", 7913);
             lSecurity.UpdateSecuritySettings(2, 180, 5);
 
+            Assert.Throws<RENTELIOSecurityException.PinInvalid>(() => lSecurity.Login("ada", 1));
+            Assert.Throws<RENTELIOSecurityException.PinInvalid>(() => lSecurity.Login("ada", 2));
+            lSecurity.Login("bob", 2222);
             Assert.Throws<RENTELIOSecurityException.PinInvalid>(() => lSecurity.Login("ada", 1));
             Assert.Throws<RENTELIOSecurityException.PinInvalid>(() => lSecurity.Login("ada", 2));
             Assert.Throws<RENTELIOSecurityException.UserLocked>(() => lSecurity.Login("ada", 1111));
@@ -108,6 +111,8 @@ namespace Quasavel.RENTELIO.Common.Tests
             Assert.Throws<RENTELIOSecurityException.PinInvalid>(() => lSecurity.Login("admin", 1));
             Assert.Throws<RENTELIOSecurityException.PinInvalid>(() => lSecurity.Login("admin", 2));
             Assert.Throws<RENTELIOSecurityException.ForcePinReset>(() => lSecurity.Login("admin", 7913));
+            Assert.Throws<RENTELIOSecurityException.ForcePinReset>(() => Open().Login("admin", 7913));
+            lSecurity.SetUserPin("admin", 7913);
             lSecurity.Login("admin", 7913);
             Assert.Equal("admin", lSecurity.CurrentUser.UserID);
         }

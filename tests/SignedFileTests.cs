@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Security.Cryptography;
+using Microsoft.Win32;
 using Quasavel.RENTELIO.Common.FileIO;
 using Xunit;
 
@@ -20,6 +22,18 @@ namespace Quasavel.RENTELIO.Common.Tests
             Assert.Equal("admin", lRead.UserId);
             Assert.Equal("Audit", mHelper.GetFileType(mPath));
             Assert.Equal(2, mHelper.GetFileVersion(mPath));
+
+            RegistryKey lKeys = Registry.LocalMachine.CreateSubKey(@"Software\Quasavel\Authentication");
+            object lKey = lKeys.GetValue("ServerKey");
+            lKeys.DeleteValue("ServerKey");
+            try
+            {
+                Assert.Throws<CryptographicException>(() => new RSAFileIOHelper().WriteFile(new AuditEntry(DateTime.Now, "admin"), mPath, 2, "Audit"));
+            }
+            finally
+            {
+                lKeys.SetValue("ServerKey", lKey);
+            }
         }
 
         [Fact]

@@ -25,6 +25,9 @@ namespace Quasavel.RENTELIO.Common.Tests
         {
             StringDictionary.AddDefault("Common", new StringResource(StringsBaseName, typeof(StringResource).Assembly));
             Locator.Locator.Add<IAppConfiguration>(AppConfig);
+            // the signing key a machine is set up with
+            Registry.LocalMachine.CreateSubKey(@"Software\Quasavel\Authentication")
+                .SetValue("ServerKey", File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ServerKey.xml")));
         }
 
         /// <summary>

@@ -193,8 +193,9 @@ namespace Quasavel.RENTELIO.Common.Security
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception exp)
             {
+                throw new RENTELIOSecurityException.ReadUsers("Unable to read user data.", exp);
             }
             return users;
         }
@@ -334,6 +335,7 @@ namespace Quasavel.RENTELIO.Common.Security
                     pUserRole |= (UInt32)UserRole.Administrator;
                 }
                 user.Role = pUserRole;
+                SaveUser(user);
             }
             else
             {
@@ -458,7 +460,7 @@ namespace Quasavel.RENTELIO.Common.Security
             {
                 rng.GetBytes(randomBytes);
             }
-            UInt32 pin = MinPinValue + (BitConverter.ToUInt32(randomBytes, 0) % (MaxPinValue - MinPinValue));
+            UInt32 pin = MinPinValue + (BitConverter.ToUInt32(randomBytes, 0) % (MaxPinValue - MinPinValue + 1));
             return pin;
         }
 
@@ -515,10 +517,17 @@ namespace Quasavel.RENTELIO.Common.Security
                 throw new RENTELIOSecurityException.ForcePinReset(pUserId);
             }
 
+            if (mLastLoginAttempt != user.UserID)
+            {
+                ResetLoginTracking();
+            }
+
             if (user.UserID == "admin")
             {
                 if (mLoginRetryCount >= mSecuritySettings.MaxLoginAttempts)
                 {
+                    user.ForcePinReset = true;
+                    SaveUser(user);
                     ResetLoginTracking();
                     throw new RENTELIOSecurityException.ForcePinReset(pUserId);
                 }
@@ -580,6 +589,10 @@ namespace Quasavel.RENTELIO.Common.Security
             fileIO.ReadFile<AuditableFile<User>>(info.FullName, Security.SecurityFileVersion, out auditableFile);
 
             User user = auditableFile.Data;
+            if (user == null)
+            {
+                throw new RENTELIOSecurityException.InvalidUser();
+            }
             if (user != null && user.UserID == "admin")
             {
                 throw new RENTELIOSecurityException.InvalidUser("Can't copy the admin user.");
@@ -680,7 +693,7 @@ namespace Quasavel.RENTELIO.Common.Security
 
             try
             {
-                AuditableFile<User> foundUser = this.mAuditableUserFile.Find(o => o.Data.UserID == pUserId);
+                AuditableFile<User> foundUser = this.mAuditableUserFile.Find(o => o.Data != null && o.Data.UserID == pUserId);
 
                 if (foundUser != null)
                 {
@@ -704,7 +717,7 @@ namespace Quasavel.RENTELIO.Common.Security
         {
             String currentUser = (mCurrentUser != null) ? mCurrentUser.UserID : String.Empty;
 
-            AuditableFile<User> auditableFile = mAuditableUserFile.Find(o => o.Data.UserID == pUser.UserID);
+            AuditableFile<User> auditableFile = mAuditableUserFile.Find(o => o.Data != null && o.Data.UserID == pUser.UserID);
             auditableFile.AddAuditEntry(new AuditEntry(DateTime.Now, currentUser));
             auditableFile.Data = pUser;
 
@@ -721,7 +734,7 @@ namespace Quasavel.RENTELIO.Common.Security
                 return true;
             }
 
-            if (((uint)pRole & pUser.Role) == (uint)pRole)
+            if (pRole != UserRole.None && ((uint)pRole & pUser.Role) == (uint)pRole)
             {
                 return true;
             }
@@ -791,8 +804,9 @@ namespace Quasavel.RENTELIO.Common.Security
 
                 securityReadKey.Close();
             }
-            catch (Exception)
+            catch (Exception exp)
             {
+                throw new RENTELIOSecurityException.ReadSecuritySettings("Unable to read the security settings.", exp);
             }
         }
 
@@ -842,8 +856,9 @@ namespace Quasavel.RENTELIO.Common.Security
                 securityWriteKey.Flush();
                 securityWriteKey.Close();
             }
-            catch (Exception)
+            catch (Exception exp)
             {
+                throw new RENTELIOSecurityException.WriteSecuritySettings("Unable to write the security settings.", exp);
             }
         }
 

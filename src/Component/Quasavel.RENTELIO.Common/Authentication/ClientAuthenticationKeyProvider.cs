@@ -17,11 +17,14 @@ namespace Quasavel.RENTELIO.Common.Authentication
 
 		public RSAParameters GetRSAKey()
 		{
-			if(mRSAClientKey.D == null)
+			lock(mLock)
 			{
-				InitializeRSAKey();
+				if(mRSAClientKey.D == null)
+				{
+					InitializeRSAKey();
+				}
+				return mRSAClientKey;
 			}
-			return mRSAClientKey;
 		}
 
 		private void InitializeRSAKey()

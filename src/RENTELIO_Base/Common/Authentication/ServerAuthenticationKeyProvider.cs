@@ -1,6 +1,7 @@
 using System.Security.Cryptography;
 using System.Xml.Serialization;
 using System.IO;
+using Microsoft.Win32;
 
 namespace Quasavel.RENTELIO.Common.Authentication
 {
@@ -9,7 +10,12 @@ namespace Quasavel.RENTELIO.Common.Authentication
     /// </summary>
     public class ServerAuthenticationKeyProvider : IAuthenticationKeyProvder
     {
-        private const string mRSAKeyXML = "<?xml version=\"1.0\" encoding=\"utf-16\"?>\r\n<RSAParameters xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\">\r\n  <Exponent>AQAB</Exponent>\r\n  <Modulus>qmKYjHMQuD2DloU6r2zWK7++b7EpIXOzMiiW73piO3ACNAH1x9Hk9oLmUpVjOM4pVVZHpnMKPlw5+TBE/JCzFDeq3qVm4xaNprf0/XbpbXs6hHxUMo6gqYswqBdw7qAxrqHVWTk8e605f3WOVx50mlibOzDd7GS0S3CD4/Z+YLM=</Modulus>\r\n  <P>0zozuHbgEgnm2MWYP74e00BfemrdNE2qwqZu57IPjvtaA+FpMrgR09erI+mZhq0jawllEuMMjxsKAwwI+0tg/Q==</P>\r\n  <Q>zoAt2Njpq4p2NL/JMyQ5QoNOctKhQChyz90AgSOyAFP1ZOmAnuOVv+3m67OASOP0ieEfr2Lt1ol5jh1wNsqPbw==</Q>\r\n  <DP>D4nHhjlQcGNEFQwsD/xXXijtHR9BWHiiKCGAJREnLdh1nbV2PKHnxdKmp0Sm445W/ae6RLJpGRnfGaxH+NxprQ==</DP>\r\n  <DQ>QNLSEZl+OQBdPQ/bfDdp1ixcCwV94yMPb5sj1mY7MYkppoT6gGZXEwn+jI0rvzX4BPRruuXmXYuIYglxuXF69w==</DQ>\r\n  <InverseQ>RHE0xK08QO5NQ5Nr/Zj2qEL8fZr1yz3pwneActcV7lOyNhQEpB2dT7bqJhebfr5Yv9rfrcLNHD5oYJlDRw0bmA==</InverseQ>\r\n  <D>aYOfZrLHMuFdQPSGkCZ9RyB6BV8X0pB8813xgqIufRJzOtPP6guQmBweGBxNEtuQ+zjwLCLnwBCLEkcTIblWO/dAs6SiXV8dGcKDVYGlBVoNSvfXnnbpzD6WvxhaHoFrPn7reGwbS93rTaOozkexWojz4TYBwKoskqE9tAqnhok=</D>\r\n</RSAParameters>";
+        /// <summary>
+        /// Registry key and value that hold the signing key, the XML of its RSAParameters,
+        /// set on the machine when it is set up. The key is not part of this library.
+        /// </summary>
+        private const string mRSAKeyRegistryPath = "Software\\Quasavel\\Authentication";
+        private const string mRSAKeyValueName = "ServerKey";
 
         private RSAParameters mRSAServerKey;
         private object mLock = new object();
@@ -20,12 +26,15 @@ namespace Quasavel.RENTELIO.Common.Authentication
         /// <returns>RSAParameters containing the public key to use for RSA activities.</returns>
         public RSAParameters GetRSAKey()
         {
-            if (mRSAServerKey.D == null)
+            lock (mLock)
             {
-                InitializeRSAKey();
-            }
+                if (mRSAServerKey.D == null)
+                {
+                    InitializeRSAKey();
+                }
 
-            return mRSAServerKey;
+                return mRSAServerKey;
+            }
         }
 
         /// <summary>
@@ -37,7 +46,14 @@ namespace Quasavel.RENTELIO.Common.Authentication
             {
                 if (mRSAServerKey.D == null)
                 {
-                    mRSAServerKey = DeserializeFromXMLString<RSAParameters>(mRSAKeyXML);
+                    RegistryKey lKey = Registry.LocalMachine.OpenSubKey(mRSAKeyRegistryPath);
+                    string lRSAKeyXML = (lKey == null) ? null : lKey.GetValue(mRSAKeyValueName) as string;
+                    if (lRSAKeyXML == null)
+                    {
+                        throw new CryptographicException(string.Format("No signing key is set in HKEY_LOCAL_MACHINE\\{0}\\{1}.", mRSAKeyRegistryPath, mRSAKeyValueName));
+                    }
+                    lKey.Close();
+                    mRSAServerKey = DeserializeFromXMLString<RSAParameters>(lRSAKeyXML);
                 }
             }
         }

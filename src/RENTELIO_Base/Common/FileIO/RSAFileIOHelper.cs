@@ -89,7 +89,7 @@ namespace Quasavel.RENTELIO.Common.FileIO
             FileContainer<T> lContainer = null;
             bool lIsFileReadSuccessful = GetObjectFromSignedFile<FileContainer<T>>(pPath, out lContainer);
 
-            if (lContainer.Version != pVersion)
+            if (lIsFileReadSuccessful && lContainer.Version != pVersion)
             {
                 throw new VersionNotEqualException();
             }
@@ -188,8 +188,11 @@ namespace Quasavel.RENTELIO.Common.FileIO
                 lSerializer.Serialize(lStream, lContainer);
                 lStream.Position = 0;
 
-                SHA1CryptoServiceProvider lHash = new SHA1CryptoServiceProvider();
-                byte[] lHashValue = lHash.ComputeHash(lStream);
+                byte[] lHashValue;
+                using (SHA1CryptoServiceProvider lHash = new SHA1CryptoServiceProvider())
+                {
+                    lHashValue = lHash.ComputeHash(lStream);
+                }
 
                 byte[] lSignature = mDSAProvider.SignHash(lHashValue, mSHA1Algorithm);
                 lStream.Write(lSignature, 0, lSignature.Length);
@@ -215,8 +218,11 @@ namespace Quasavel.RENTELIO.Common.FileIO
                 GetDataAndSignatureFromFile(pPath, lStream, lSignature);
                 lStream.Position = 0;
 
-                SHA1CryptoServiceProvider lHash = new SHA1CryptoServiceProvider();
-                byte[] lHashValue = lHash.ComputeHash(lStream);
+                byte[] lHashValue;
+                using (SHA1CryptoServiceProvider lHash = new SHA1CryptoServiceProvider())
+                {
+                    lHashValue = lHash.ComputeHash(lStream);
+                }
                 lStream.Position = 0;
 
                 XmlSerializer lSerializer = new XmlSerializer(typeof(T));
@@ -241,8 +247,11 @@ namespace Quasavel.RENTELIO.Common.FileIO
                 GetDataAndSignatureFromFile(pPath, lStream, lSignature);
                 lStream.Position = 0;
 
-                SHA1CryptoServiceProvider lHash = new SHA1CryptoServiceProvider();
-                byte[] lHashValue = lHash.ComputeHash(lStream);
+                byte[] lHashValue;
+                using (SHA1CryptoServiceProvider lHash = new SHA1CryptoServiceProvider())
+                {
+                    lHashValue = lHash.ComputeHash(lStream);
+                }
                 lStream.Position = 0;
 
                 pDoc.XmlResolver = null;

@@ -16,7 +16,7 @@ namespace Quasavel.RENTELIO.Common.Security
         public const uint BuiltInUserPin = 1234;
         public const short UserFileVersion = 1;
 
-        internal bool ForcePinReset
+        public bool ForcePinReset
         {
             get;
             set;
