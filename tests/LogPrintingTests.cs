@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -47,7 +48,18 @@ namespace Quasavel.RENTELIO.Common.Tests
             lLog.AddMethodLog(lFirst);
             lLog.AddMethodLog(lSecond);
             lLog.AddMethodLog(LogData.ML600MethodLog("Empty", 1));
+            ML600LogEntry lWait = LogData.Step(3, "Wait");
+            lWait.StartTime = DateTime.Now.ToString(CultureInfo.GetCultureInfo("en-US"));
+            lSecond.AddLogEntry(lWait);
 
+            string lFooterDate = null;
+            string lToday = null;
+            TestEnvironment.InCulture("de-DE", () =>
+            {
+                lWait.EndEntry(1.0);
+                lFooterDate = lLog.FormatForPrinting()[0].PageFooter.PrintItemColumns[3].Text;
+                lToday = DateTime.Now.ToString("MM/dd/yy");
+            });
             List<string> lText = lLog.FormatForPrinting().SelectMany(PageTexts).ToList();
 
             Assert.Equal(2, lLog.MethodLogs.Count);
@@ -62,6 +74,10 @@ namespace Quasavel.RENTELIO.Common.Tests
             Assert.Contains("300.00µL/A", lText[lStep2 + 1]);
             Assert.Contains("|Pump ID|Step|Start Time|Duration|Left Volume/Position", lText);
             Assert.Equal(2, lText.Count(t => t == "ML600 Pump Information"));
+            // a step that moved no pump: its own fields, no pump's
+            int lStep3 = lText.FindIndex(t => t.StartsWith("||3|"));
+            Assert.Matches(@"^\|\|3\|[0-9:]+\|00:00:0[0-9]\|$", lText[lStep3]);
+            Assert.Equal(lToday, lFooterDate);
         }
 
         [Fact]
@@ -85,14 +101,15 @@ namespace Quasavel.RENTELIO.Common.Tests
         public void PrintLogWritesThePagesAsPclToThePrinterPort()
         {
             Logging lLogging = TestEnvironment.StartLogging("ML300", "Dispense");
-            ML300LogV2 lLog = new ML300LogV2("Dispense", LogData.User(), LogData.Controller(), new AuditHeaderData("admin", "x"));
+            ML300LogV2 lLog = new ML300LogV2("Dispense", new UserHeaderData("Ada", "ada", "O’Neill"), LogData.Controller(), new AuditHeaderData("admin", "x"));
             lLog.AddMethodLog(LogData.ML300MethodLog("Dispense", 15));
             lLog.IntegrityConfirmed = true;
             StringDictionary.GetDefaultResource().SetCurrentCulture(new CultureInfo("de-DE"));
 
-            lLogging.PrintLog(lLog);
+            string lToday = null;
+            TestEnvironment.InCulture("de-DE", () => { lLogging.PrintLog(lLog); lToday = DateTime.Now.ToString("MM/dd/yy"); });
 
-            string lPcl = Encoding.GetEncoding(28591).GetString(File.ReadAllBytes("LPT1:"));
+            string lPcl = Encoding.GetEncoding(1252).GetString(File.ReadAllBytes("LPT1:"));
             Assert.StartsWith("\x1B" + "E", lPcl);
             Assert.EndsWith("\f\x1B" + "E", lPcl);
             Assert.Equal(2, lPcl.Count(c => c == '\f'));
@@ -100,6 +117,8 @@ namespace Quasavel.RENTELIO.Common.Tests
             Assert.Contains("\x1B*p1005x3105YPage 1 of 2", lPcl);
             Assert.Contains("\x1B*p1005x3105YPage 2 of 2", lPcl);
             Assert.Contains("Method Information", lPcl);
+            Assert.Contains("Last Name: O’Neill", lPcl);
+            Assert.Contains("Y" + lToday, lPcl);
             Assert.DoesNotContain("FILE NOT AUTHENTIC", lPcl);
             Assert.Equal("de-DE", StringDictionary.GetDefaultResource().CurrentCulture.Name);
         }

@@ -152,7 +152,12 @@ namespace Quasavel.RENTELIO.Common.Tests
 
             Assert.True(lRead.IntegrityConfirmed);
             Assert.Equal("Weigh", lRead.MethodLogs.Single().LogEntries.Single().Settings.Instruction);
-            Assert.Contains(lRead.FormatForPrinting().SelectMany(p => p.PageItems), r => r.PrintItemColumns.Any(c => c.Text == "Instruction: Weigh"));
+            List<PrintItemPage> lPages = null;
+            string lToday = null;
+            TestEnvironment.InCulture("de-DE", () => { lPages = lRead.FormatForPrinting(); lToday = DateTime.Now.ToString("MM/dd/yy"); });
+            Assert.Contains(lPages.SelectMany(p => p.PageItems), r => r.PrintItemColumns.Any(c => c.Text == "Instruction: Weigh"));
+            Assert.Equal(lToday, lPages[0].PageFooter.PrintItemColumns[3].Text);
+            Assert.Equal(lLog.Timestamp, lRead.Timestamp);
         }
 
         [Fact]
@@ -165,10 +170,11 @@ namespace Quasavel.RENTELIO.Common.Tests
             QuickLog lQuick = new QuickLog("Three", "1", new ML300HeaderData(), new AuditHeaderData());
             ML600MethodLog lML600 = OneAndTwoPumpSteps("Dilute");
             List<IMethodLog> lLogs = new List<IMethodLog> { lML300, lML300V2, lQuick, lML600 };
-            Directory.Delete("\\PRIMARY2\\");
+            TestEnvironment.AppConfig.ExternalSDCardPath = Path.GetFullPath("card");
 
             Assert.All(lLogs, l => Assert.Throws<RENTELIOSecurityException.NoSDCardException>(() => l.Save()));
-            Directory.CreateDirectory("\\PRIMARY2\\");
+            Directory.CreateDirectory("card");
+            Directory.Delete("\\PRIMARY2\\");
             lLogs.ForEach(l => l.Save());
 
             Assert.Equal(4, Directory.GetFiles(lLogging.GetLoggingSettings().LogDirectory).Length);

@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.IO;
+using System.Threading;
 using Microsoft.Win32;
 using Quasavel.RENTELIO.Common.LoggingModule;
 using Quasavel.RENTELIO.Common.StringResources;
@@ -41,6 +43,23 @@ namespace Quasavel.RENTELIO.Common.Tests
             AppConfig.SettingsPath = Path.Combine(lFolder, "settings");
             AppConfig.ExternalSDCardPath = Path.Combine(lFolder, "\\PRIMARY2\\");
             return lFolder;
+        }
+
+        /// <summary>
+        /// Runs pAction with the thread's culture set to pName, as on a device set up for that culture.
+        /// </summary>
+        public static void InCulture(string pName, Action pAction)
+        {
+            CultureInfo lCulture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo(pName);
+            try
+            {
+                pAction();
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = lCulture;
+            }
         }
 
         /// <summary>

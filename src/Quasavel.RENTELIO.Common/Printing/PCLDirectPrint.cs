@@ -49,7 +49,7 @@ namespace Quasavel.RENTELIO.Common.Printing
             }
             lPcl.Append(ESC + "E");
 
-            byte[] lBytes = Encoding.GetEncoding(28591).GetBytes(lPcl.ToString());
+            byte[] lBytes = Encoding.GetEncoding(1252).GetBytes(lPcl.ToString());
             using (FileStream lPort = new FileStream(pPort, FileMode.Create, FileAccess.Write))
             {
                 lPort.Write(lBytes, 0, lBytes.Length);

@@ -73,7 +73,7 @@ namespace Quasavel.RENTELIO.Common.Printing
         {
             StringBuilder lStringBuilder = new StringBuilder();
 
-            lStringBuilder.Append('_', 100);
+            lStringBuilder.Append('_', pLength);
 
             return lStringBuilder.ToString();
         }

@@ -11,6 +11,7 @@ using Quasavel.RENTELIO.Common.Printing;
 using Quasavel.RENTELIO.Common.StringResources;
 using Quasavel.RENTELIO.Common.Security;
 using System.Globalization;
+using Quasavel.RENTELIO.Utilities.AppConfiguration;
 
 namespace Quasavel.RENTELIO.Common.LoggingModule
 {
@@ -117,7 +118,7 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
         /// <returns></returns>
         private bool SDCardIsPresent()
         {
-            System.IO.DirectoryInfo directory = new System.IO.DirectoryInfo("\\PRIMARY2\\");
+            System.IO.DirectoryInfo directory = new System.IO.DirectoryInfo(Common.Locator.Locator.Find<IAppConfiguration>().ExternalSDCardPath);
             return directory.Exists;
         }
         /// <summary>

@@ -9,6 +9,7 @@ using Quasavel.RENTELIO.Common.Security;
 using Quasavel.RENTELIO.Common.StringResources;
 using System.Drawing;
 using Quasavel.RENTELIO.Common.FileIO;
+using Quasavel.RENTELIO.Utilities.AppConfiguration;
 
 namespace Quasavel.RENTELIO.Common.LoggingModule
 {
@@ -133,7 +134,7 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
         /// <returns></returns>
         private bool SDCardIsPresent()
         {
-            System.IO.DirectoryInfo directory = new System.IO.DirectoryInfo("\\PRIMARY2\\");
+            System.IO.DirectoryInfo directory = new System.IO.DirectoryInfo(Common.Locator.Locator.Find<IAppConfiguration>().ExternalSDCardPath);
             return directory.Exists;
         }
         /// <summary>

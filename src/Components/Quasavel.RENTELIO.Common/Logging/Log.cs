@@ -437,8 +437,7 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
 													Log.FOOTER_SPACER_WIDTH);
 				_footerColumns.Add(_footerColumn);
 
-				mTimestamp = System.DateTime.Now.ToString();
-				DateTime _timestamp = ParseDateTime(mTimestamp);
+				DateTime _timestamp = System.DateTime.Now;
 
 				_footerColumn = new PrintItemColumn(String.Format("{0:MM/dd/yy}", _timestamp),
 													pages[i].PageFooterHeight,

@@ -359,8 +359,7 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
 
                 lFooter.Add(new PrintItemColumn(string.Empty, pages[x].PageFooterHeight, FOOTER_SPACER_WIDTH));
 
-                mTimestamp = DateTime.Now.ToString();
-                lFooter.Add(new PrintItemColumn(string.Format("{0:MM/dd/yy}", ParseDateTime(mTimestamp)), pages[x].PageFooterHeight, 75));
+                lFooter.Add(new PrintItemColumn(string.Format("{0:MM/dd/yy}", DateTime.Now), pages[x].PageFooterHeight, 75));
 
                 pages[x].AddPageFooter(lFooter, null);
             }

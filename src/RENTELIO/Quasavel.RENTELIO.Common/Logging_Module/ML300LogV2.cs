@@ -221,8 +221,7 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
                 PrintItemColumn aSpace = new PrintItemColumn(string.Empty, pages[x].PageFooterHeight, FOOTER_SPACER_WIDTH);
                 aFooter.Add(aSpace);
 
-                mTimestamp = DateTime.Now.ToString();
-                DateTime aTempDate = Convert.ToDateTime(ParseDateTime(mTimestamp));
+                DateTime aTempDate = DateTime.Now;
                 string aShortDate = string.Format("{0:MM/dd/yy}", aTempDate);
 
                 PrintItemColumn aDate = new PrintItemColumn(aShortDate, pages[x].PageFooterHeight, 75);

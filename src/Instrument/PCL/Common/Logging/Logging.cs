@@ -303,9 +303,9 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
         /// <param name="log">Log to be printed.</param>
         public void PrintLog(IMethodLog log)
         {
+            CultureInfo lCulture = this.mStrings.CurrentCulture;
             try
             {
-                CultureInfo lCulture = this.mStrings.CurrentCulture;
                 this.mStrings.SetCurrentCulture(new CultureInfo("en", false));
                 List<PrintItemPage> pages = log.FormatForPrinting();
                 this.mStrings.CurrentCulture = lCulture;
@@ -313,6 +313,7 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
             }
             catch (Exception ex)
             {
+                this.mStrings.CurrentCulture = lCulture;
                 throw ex;
             }
         }
@@ -323,9 +324,9 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
         /// <param name="pLog">Log to be printed.</param>
         public void PrintLog(LogV2 pLog)
         {
+            CultureInfo lCulture = this.mStrings.CurrentCulture;
             try
             {
-                CultureInfo lCulture = this.mStrings.CurrentCulture;
                 this.mStrings.SetCurrentCulture(new CultureInfo("en", false));
                 List<PrintItemPage> pages = pLog.FormatForPrinting();
                 this.mStrings.CurrentCulture = lCulture;
@@ -333,6 +334,7 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
             }
             catch (Exception ex)
             {
+                this.mStrings.CurrentCulture = lCulture;
                 throw ex;
             }
         }
@@ -343,9 +345,9 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
         /// <param name="pLog">Log to be printed.</param>
         public void PrintLog(Log pLog)
         {
+            CultureInfo lCulture = this.mStrings.CurrentCulture;
             try
             {
-                CultureInfo lCulture = this.mStrings.CurrentCulture;
                 this.mStrings.SetCurrentCulture(new CultureInfo("en", false));
                 List<PrintItemPage> pages = pLog.FormatForPrinting();
                 this.mStrings.CurrentCulture = lCulture;
@@ -353,6 +355,7 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
             }
             catch (Exception ex)
             {
+                this.mStrings.CurrentCulture = lCulture;
                 throw ex;
             }
         }
@@ -386,7 +389,10 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
                         }
                         break;
                 }
-                returnedLog.IntegrityConfirmed = true;
+                if (returnedLog != null)
+                {
+                    returnedLog.IntegrityConfirmed = true;
+                }
             }
             catch (HashNotEqualException)
             {

@@ -231,10 +231,11 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
         private void FormatForSinglePump(List<PrintItemRow> rows, PrintItemRowColumnHeaders pHeaders)
         {
             PrintItemRow row = new PrintItemRow(8, System.Drawing.FontStyle.Regular);
+            ML600DeviceLogEntry device = (this.mPumpLogEntries.Count > 0) ? this.mPumpLogEntries[0] : null;
             for (int i = 0; i < pHeaders.Headers.Count; i++)
             {
                 PrintItemColumnHeader currentHeader = pHeaders.Headers[i];                  
-                string columnText = this.GetField(currentHeader, this.mPumpLogEntries[0]);
+                string columnText = this.GetField(currentHeader, device);
                 if (currentHeader.HeaderKey == (int)eLoggedFields.InstructionalText)
                 {
                     if (!String.IsNullOrEmpty(columnText))
@@ -262,6 +263,11 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
         private string GetField(PrintItemColumnHeader header, ML600DeviceLogEntry device)
         {
             string result = String.Empty;
+            if (device == null && !IsStepField(header.HeaderKey) && header.HeaderKey != (int)eLoggedFields.InstructionalText)
+            {
+                // a step that moved no pump has no pump fields
+                return result;
+            }
             
             switch (header.HeaderKey)
             {
@@ -336,7 +342,7 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
         public void EndEntry(double pDuration)
         {
             this.Duration = pDuration.ToString("F");
-            this.EndTime = DateTime.Now.ToString();
+            this.EndTime = DateTime.Now.ToString(new CultureInfo("en-US", true));
         }
 
 

@@ -8,6 +8,7 @@ using Quasavel.RENTELIO.Common.FileIO;
 using Quasavel.RENTELIO.Common.Printing;
 using Quasavel.RENTELIO.Common.Security;
 using Quasavel.RENTELIO.Common.StringResources;
+using Quasavel.RENTELIO.Utilities.AppConfiguration;
 
 namespace Quasavel.RENTELIO.Common.LoggingModule
 {
@@ -104,7 +105,7 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
         /// </summary>
         public override void Save()
         {
-            if (!new DirectoryInfo("\\PRIMARY2\\").Exists)
+            if (!new DirectoryInfo(Common.Locator.Locator.Find<IAppConfiguration>().ExternalSDCardPath).Exists)
             {
                 throw new RENTELIOSecurityException.NoSDCardException();
             }

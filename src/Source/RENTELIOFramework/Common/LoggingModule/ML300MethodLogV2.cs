@@ -9,6 +9,7 @@ using Quasavel.RENTELIO.Common.Locator;
 using Quasavel.RENTELIO.Common.Printing;
 using static Quasavel.RENTELIO.Common.Security.RENTELIOSecurityException;
 using Quasavel.RENTELIO.Common.StringResources;
+using Quasavel.RENTELIO.Utilities.AppConfiguration;
 
 namespace Quasavel.RENTELIO.Common.LoggingModule
 {
@@ -108,7 +109,7 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
 
         private bool SDCardIsPresent()
         {
-            DirectoryInfo f = new DirectoryInfo("\\PRIMARY2\\");
+            DirectoryInfo f = new DirectoryInfo(Locator.Locator.Find<IAppConfiguration>().ExternalSDCardPath);
             return f.Exists;
         }
 
