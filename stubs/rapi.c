@@ -15,6 +15,8 @@
 
 #define MAX_PATH 260
 #define MAX_HANDLES 64
+#define INVALID_HANDLE_VALUE (-1)
+#define FIND_HANDLE 1
 
 typedef struct
 {
@@ -78,8 +80,8 @@ int CeRapiUninit(void)
 }
 
 /*
- * Returns a non-zero find handle and fills pFindData's attributes and size when
- * the file exists, 0 otherwise. cFileName is left alone: Mono's marshaller hands
+ * Returns a find handle, released with CeFindClose, and fills pFindData's
+ * attributes and size when the file exists, INVALID_HANDLE_VALUE otherwise. cFileName is left alone: Mono's marshaller hands
  * this struct over in a buffer that does not reach it (writing there corrupts
  * the caller's stack), and RapiWrapper reads only the returned handle.
  */
@@ -89,16 +91,22 @@ int CeFindFirstFile(const uint16_t *lpFileName, CE_FIND_DATA *pFindData)
     struct stat st;
     if (!device_path(lpFileName, path, sizeof(path)) || stat(path, &st) != 0)
     {
-        return 0;
+        return INVALID_HANDLE_VALUE;
     }
     memset(pFindData, 0, offsetof(CE_FIND_DATA, cFileName));
     pFindData->dwFileAttributes = S_ISDIR(st.st_mode) ? 0x10 : 0x80;
     pFindData->nFileSizeHigh = (uint32_t)((uint64_t)st.st_size >> 32);
     pFindData->nFileSizeLow = (uint32_t)st.st_size;
-    return 1;
+    return FIND_HANDLE;
 }
 
-/* Creates (or truncates) the file; returns its handle, or 0 on failure. */
+/* Releases a handle that CeFindFirstFile returned. */
+int CeFindClose(int hFindFile)
+{
+    return hFindFile == FIND_HANDLE;
+}
+
+/* Creates (or truncates) the file; returns its handle, or INVALID_HANDLE_VALUE on failure. */
 int CeCreateFile(const uint16_t *lpFileName, uint32_t dwDesiredAccess, int dwShareMode,
                  int lpSecurityAttributes, int dwCreationDisposition,
                  int dwFlagsAndAttributes, int hTemplateFile)
@@ -110,10 +118,10 @@ int CeCreateFile(const uint16_t *lpFileName, uint32_t dwDesiredAccess, int dwSha
     }
     if (handle == MAX_HANDLES || !device_path(lpFileName, path, sizeof(path)))
     {
-        return 0;
+        return INVALID_HANDLE_VALUE;
     }
     open_files[handle] = fopen(path, "wb");
-    return open_files[handle] != NULL ? handle + 1 : 0;
+    return open_files[handle] != NULL ? handle + 1 : INVALID_HANDLE_VALUE;
 }
 
 int CeWriteFile(int hFile, const uint8_t *lpBuffer, int nNumberOfBytesToWrite,

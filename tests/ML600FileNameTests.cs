@@ -79,6 +79,8 @@ namespace Quasavel.RENTELIO.Common.Tests
             Assert.True(Dual != new ML600Config(true, ML600ValveTypes.DUAL_DILUTER, ML600SyringeVolume.v10, ML600ValveTypes.DUAL_DISPENSER, ML600SyringeVolume.v50000));
             Assert.True(Dual != new ML600Config(true, ML600ValveTypes.DUAL_DILUTER, ML600SyringeVolume.v1000, ML600ValveTypes.DUAL_DILUTER, ML600SyringeVolume.v50000));
             Assert.True(Dual != new ML600Config(true, ML600ValveTypes.DUAL_DILUTER, ML600SyringeVolume.v1000, ML600ValveTypes.DUAL_DISPENSER, ML600SyringeVolume.v10));
+            Assert.False(Dual == null);
+            Assert.True(Dual != null);
         }
 
         [Fact]

@@ -27,7 +27,11 @@ namespace Quasavel.RENTELIO.Common.Tests
             mRapi.InitializeRapi();
             Assert.True(mRapi.IsInitialized);
 
-            mRapi.CopyFileToRemoteDevice(mLocalFile, "\\Windows\\method.hlf", false);
+            // the file is also open for reading elsewhere
+            using (new FileStream(mLocalFile, FileMode.Open, FileAccess.Read, FileShare.Read))
+            {
+                mRapi.CopyFileToRemoteDevice(mLocalFile, "\\Windows\\method.hlf", false);
+            }
 
             Assert.Equal(new byte[] { 1, 2, 3, 250 }, File.ReadAllBytes(Path.Combine(mDevice, "Windows", "method.hlf")));
             mRapi.UninitializeRapi();
@@ -45,6 +49,12 @@ namespace Quasavel.RENTELIO.Common.Tests
 
             mRapi.CopyFileToRemoteDevice(mLocalFile, "\\Windows\\method.hlf", true);
             Assert.Equal(4, new FileInfo(lRemote).Length);
+        }
+
+        [Fact]
+        public void CopyToAFolderTheDeviceLacksFails()
+        {
+            Assert.Throws<RapiException>(() => mRapi.CopyFileToRemoteDevice(mLocalFile, "\\Missing\\method.hlf", true));
         }
 
         [Fact]

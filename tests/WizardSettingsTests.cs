@@ -72,7 +72,7 @@ namespace Quasavel.RENTELIO.Common.Tests
         {
             TestEnvironment.Start();
 
-            Assert.Equal("Loop: 3\r\n<DispenseVolume>: 2.5\r\n<NumberOfAliquots>: 12\r\n<MixVolume>: 1\r\n<AirGapVolume>: .5\r\n",
+            Assert.Equal("Loop: 3\r\n<DispenseVolume>: 2.5\r\n<NumberOfAliquots>: 12\r\n<MixVolume>: 1\r\n<AirGapVolume>: 0.5\r\n",
                 Dispense(true, "Time").ReadBasicSettings());
             Assert.Equal("Loop: 3\r\n<DispenseVolume>: 2.5\r\n<NumberOfAliquots>: 12\r\n",
                 Dispense(false, "Off").ReadBasicSettings());

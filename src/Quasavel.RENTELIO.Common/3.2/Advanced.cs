@@ -709,7 +709,7 @@ namespace Quasavel.RENTELIO.Common
                 }
 
                 double dValue = ((WizardNumberSetting)s).CurrentValue;
-                sValue = (dValue / 1000.0).ToString("#.#");
+                sValue = (dValue / 1000.0).ToString("0.#");
             }
             else if (s is WizardTipSetting)
             {

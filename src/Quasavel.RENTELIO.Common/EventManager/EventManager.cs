@@ -88,7 +88,10 @@ namespace Quasavel.RENTELIO.Common.EventManager
             try
             {
                 // Store the events and its delegate in list of key value pair.
-                mEvents.Add(new KeyValuePair<EventType, Delegate>(pEventType, pSource));
+                lock (this)
+                {
+                    mEvents.Add(new KeyValuePair<EventType, Delegate>(pEventType, pSource));
+                }
             }
             catch (Exception lException)
             {
@@ -110,11 +113,14 @@ namespace Quasavel.RENTELIO.Common.EventManager
             try
             {
                 // Find the parent delegate and remove it from the element subscription list.
-                lParentDelegate = mEvents.Find(tmp => tmp.Value.Target == pDelegateToRemove.Target);
-
-                if (lParentDelegate.Value != null)
+                lock (this)
                 {
-                    mEvents.Remove(lParentDelegate);
+                    lParentDelegate = mEvents.Find(tmp => tmp.Value.Equals(pDelegateToRemove));
+
+                    if (lParentDelegate.Value != null)
+                    {
+                        mEvents.Remove(lParentDelegate);
+                    }
                 }
             }
             catch (Exception lException)
@@ -262,7 +268,7 @@ namespace Quasavel.RENTELIO.Common.EventManager
             }
             catch (Exception lException)
             {
-                throw new EventManagerException(string.Format("Error showing {0} events.", pEventType.ToString(), lException));
+                throw new EventManagerException(string.Format("Error showing {0} events.", pEventType.ToString()), lException);
             }
         }
 

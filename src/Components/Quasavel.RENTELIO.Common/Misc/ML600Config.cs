@@ -91,6 +91,10 @@ namespace Quasavel.RENTELIO.Common
 		public static bool operator ==(ML600Config item1, ML600Config item2)
 		{
 			bool _isSame = true;
+			if(ReferenceEquals(item1, item2))
+				return true;
+			if(ReferenceEquals(item1, null) || ReferenceEquals(item2, null))
+				return false;
 			if(item1.IsDualInstrument != item2.IsDualInstrument)
 				_isSame = false;
 			if(item1.ValveLeftOrSingle != item2.ValveLeftOrSingle)

@@ -162,24 +162,31 @@ namespace Quasavel.RENTELIO.Common.Rapi
                                             CREATE_ALWAYS,
                                             FILE_ATTRIBUTE_NORMAL,
                                             0);
-            if (remoteFile == 0)
+            if (remoteFile == INVALID_HANDLE_VALUE)
                 throw new RapiException(string.Format("Error Creating Remote File : {0}", pRemoteFile));
 
-            using (FileStream fs = new FileStream(pLocalFile, FileMode.Open))
+            try
             {
-                byte[] buffer = new byte[400096];
-                int bytesRead = 0;
-                int bytesWritten = 0;
-                while ((bytesRead = fs.Read(buffer, 0, 400096)) > 0)
+                using (FileStream fs = new FileStream(pLocalFile, FileMode.Open, FileAccess.Read))
                 {
-                    CeWriteFile(remoteFile,
-                        buffer,
-                        bytesRead,
-                        out bytesWritten,
-                        0);
+                    byte[] buffer = new byte[400096];
+                    int bytesRead = 0;
+                    int bytesWritten = 0;
+                    while ((bytesRead = fs.Read(buffer, 0, 400096)) > 0)
+                    {
+                        if (CeWriteFile(remoteFile,
+                            buffer,
+                            bytesRead,
+                            out bytesWritten,
+                            0) == 0 || bytesWritten != bytesRead)
+                            throw new RapiException(string.Format("Error Writing Remote File : {0}", pRemoteFile));
+                    }
+                    fs.Close();
                 }
+            }
+            finally
+            {
                 CeCloseHandle(remoteFile);
-                fs.Close();
             }
         }
 
@@ -194,7 +201,9 @@ namespace Quasavel.RENTELIO.Common.Rapi
             bool result = false;
             pFindData = new CE_FIND_DATA();
             int fileFound = CeFindFirstFile(@pRemoteFile, ref pFindData);
-            result = (0 != fileFound);
+            result = (INVALID_HANDLE_VALUE != fileFound);
+            if (result)
+                CeFindClose(fileFound);
             return result;
         }
 
@@ -228,9 +237,13 @@ namespace Quasavel.RENTELIO.Common.Rapi
         [DllImport("rapi.dll", CharSet = CharSet.Unicode)]
         public static extern int CeFindFirstFile(string lpFileName, ref CE_FIND_DATA lpFindFileData);
 
+        [DllImport("rapi.dll")]
+        public static extern bool CeFindClose(int hFindFile);
+
         short FILE_ATTRIBUTE_NORMAL = 0x00000080;
         uint GENERIC_READ = 0x80000000;
         uint GENERIC_WRITE = 0x40000000;
         short CREATE_ALWAYS = 2;
+        const int INVALID_HANDLE_VALUE = -1;
     }
 }

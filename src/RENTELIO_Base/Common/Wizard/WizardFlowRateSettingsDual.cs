@@ -25,8 +25,8 @@ namespace Quasavel.RENTELIO.Common
         {
             Key = pOld.Key;
             ValueCount = pOld.ValueCount;
-            LeftValue = new WizardFlowRateSettings(pOld.LeftValue);
-            RightValue = new WizardFlowRateSettings(pOld.RightValue);
+            LeftValue = (pOld.LeftValue == null) ? null : new WizardFlowRateSettings(pOld.LeftValue);
+            RightValue = (pOld.RightValue == null) ? null : new WizardFlowRateSettings(pOld.RightValue);
         }
     }
 }

@@ -47,8 +47,8 @@ namespace Quasavel.RENTELIO.Common
         {
             Key = pOld.Key;
             ValueCount = pOld.ValueCount;
-            LeftValue = new WizardPickSetting(pOld.LeftValue);
-            RightValue = new WizardPickSetting(pOld.RightValue);
+            LeftValue = (pOld.LeftValue == null) ? null : new WizardPickSetting(pOld.LeftValue);
+            RightValue = (pOld.RightValue == null) ? null : new WizardPickSetting(pOld.RightValue);
         }
     }
 }
