@@ -593,7 +593,7 @@ namespace Quasavel.RENTELIO.Common.Security
             {
                 throw new RENTELIOSecurityException.InvalidUser();
             }
-            if (user != null && user.UserID == "admin")
+            if (user.UserID == "admin")
             {
                 throw new RENTELIOSecurityException.InvalidUser("Can't copy the admin user.");
             }

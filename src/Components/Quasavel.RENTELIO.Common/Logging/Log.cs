@@ -483,18 +483,6 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
 
 			return _pItemRows;
 		}
-
-		/// <summary>
-		/// This function parses a DateTime object from a string
-		/// </summary>
-		/// <param name="pDateTimeAsString"></param>
-		/// <returns></returns>
-		private DateTime ParseDateTime(string pDateTimeAsString)
-		{
-			// ASSUMPTION: the string can be parsed using "en-US" culture info regardless if the current culture is "en-US" or not
-			IFormatProvider culture = new System.Globalization.CultureInfo("en-US", true);
-			return DateTime.Parse(pDateTimeAsString, culture);
-		}
 		#endregion
 		#endregion
 	}

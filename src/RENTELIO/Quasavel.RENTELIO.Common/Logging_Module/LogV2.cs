@@ -290,18 +290,6 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
             _filename.Append(".hlf");
             return _filename.ToString();
         }
-
-        /// <summary>
-        /// This function parses a DateTime object from a string
-        /// </summary>
-        /// <param name="pDateTimeAsString"></param>
-        /// <returns></returns>
-        protected DateTime ParseDateTime(string pDateTimeAsString)
-        {
-            // ASSUMPTION: the string can be parsed using "en-US" culture info regardless if the current culture is "en-US" or not
-            IFormatProvider culture = new System.Globalization.CultureInfo("en-US", true);
-            return DateTime.Parse(pDateTimeAsString, culture);
-        }
         #endregion Protected helper methods
 
         #region Private helper methods

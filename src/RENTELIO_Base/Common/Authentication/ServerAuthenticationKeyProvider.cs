@@ -46,14 +46,15 @@ namespace Quasavel.RENTELIO.Common.Authentication
             {
                 if (mRSAServerKey.D == null)
                 {
-                    RegistryKey lKey = Registry.LocalMachine.OpenSubKey(mRSAKeyRegistryPath);
-                    string lRSAKeyXML = (lKey == null) ? null : lKey.GetValue(mRSAKeyValueName) as string;
-                    if (lRSAKeyXML == null)
+                    using (RegistryKey lKey = Registry.LocalMachine.OpenSubKey(mRSAKeyRegistryPath))
                     {
-                        throw new CryptographicException(string.Format("No signing key is set in HKEY_LOCAL_MACHINE\\{0}\\{1}.", mRSAKeyRegistryPath, mRSAKeyValueName));
+                        string lRSAKeyXML = (lKey == null) ? null : lKey.GetValue(mRSAKeyValueName) as string;
+                        if (lRSAKeyXML == null)
+                        {
+                            throw new CryptographicException(string.Format("No signing key is set in HKEY_LOCAL_MACHINE\\{0}\\{1}.", mRSAKeyRegistryPath, mRSAKeyValueName));
+                        }
+                        mRSAServerKey = DeserializeFromXMLString<RSAParameters>(lRSAKeyXML);
                     }
-                    lKey.Close();
-                    mRSAServerKey = DeserializeFromXMLString<RSAParameters>(lRSAKeyXML);
                 }
             }
         }

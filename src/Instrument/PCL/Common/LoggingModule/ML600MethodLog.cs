@@ -6,9 +6,9 @@ using System.Text;
 using System.Xml.Serialization;
 using Quasavel.RENTELIO.Common.FileIO;
 using Quasavel.RENTELIO.Common.Printing;
-using Quasavel.RENTELIO.Common.Security;
 using Quasavel.RENTELIO.Common.StringResources;
 using Quasavel.RENTELIO.Utilities.AppConfiguration;
+using Quasavel.RENTELIO.Utilities.CeExtensions;
 
 namespace Quasavel.RENTELIO.Common.LoggingModule
 {
@@ -105,10 +105,7 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
         /// </summary>
         public override void Save()
         {
-            if (!new DirectoryInfo(Common.Locator.Locator.Find<IAppConfiguration>().ExternalSDCardPath).Exists)
-            {
-                throw new RENTELIOSecurityException.NoSDCardException();
-            }
+            Common.Locator.Locator.Find<IAppConfiguration>().ExternalSDCardPath.VerifyRemovableMediaState();
 
             LoggingSettings settings = Common.Locator.Locator.Find<ILogging>().GetLoggingSettings();
 
