@@ -2,12 +2,6 @@ using System;
 
 namespace Quasavel.RENTELIO.Common.Authentication
 {
-    public interface IAuthenticationKeyProvder
-    {
-        System.Security.Cryptography.RSAParameters GetRSAKey();
-
-    }
-
     /// <summary>
     /// Interface for the RSA Provider.
     /// </summary>

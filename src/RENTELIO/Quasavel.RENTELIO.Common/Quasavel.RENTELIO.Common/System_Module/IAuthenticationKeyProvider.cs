@@ -1,5 +1,0 @@
-using System.Security.Cryptography;
-
-namespace Quasavel.RENTELIO.Common.Authentication
-{
-}
