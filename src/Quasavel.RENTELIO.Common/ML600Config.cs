@@ -70,9 +70,9 @@ namespace Quasavel.RENTELIO.Common
 			// the syringe in microliters.
 			// syringe volumes are stored in nanoliters
 			ML600SyringeVolume _vol;
-			int _pVolInMicroLiters = pVol / 1000;
+			int _volInMicroLiters = pVol / 1000;
 			_vol = (ML600SyringeVolume)Enum.Parse(typeof(ML600SyringeVolume),
-											"v" + _pVolInMicroLiters.ToString(),
+											"v" + _volInMicroLiters.ToString(),
 											true);
 			return _vol;
 		}

@@ -13,7 +13,7 @@ namespace Quasavel.RENTELIO.Common.FileIO
     /// </summary>
     public class RSAFileIOHelper : IRSAFileIOHelper
     {
-        private IRSAProvider mDSAProvider;
+        private IRSAProvider mRSAProvider;
         private byte[] mSalt = Encoding.ASCII.GetBytes("SALT_PLACEHOLDER");
         private const string mSHA1Algorithm = "SHA1";
         private const int mSignatureSize = 128;
@@ -24,7 +24,7 @@ namespace Quasavel.RENTELIO.Common.FileIO
         /// </summary>
         public RSAFileIOHelper()
         {
-            mDSAProvider = new RSAProvider();
+            mRSAProvider = new RSAProvider();
         }
 
         /// <summary>
@@ -194,7 +194,7 @@ namespace Quasavel.RENTELIO.Common.FileIO
                     lHashValue = lHash.ComputeHash(lStream);
                 }
 
-                byte[] lSignature = mDSAProvider.SignHash(lHashValue, mSHA1Algorithm);
+                byte[] lSignature = mRSAProvider.SignHash(lHashValue, mSHA1Algorithm);
                 lStream.Write(lSignature, 0, lSignature.Length);
             }
 
@@ -227,7 +227,7 @@ namespace Quasavel.RENTELIO.Common.FileIO
 
                 XmlSerializer lSerializer = new XmlSerializer(typeof(T));
                 pData = (T)lSerializer.Deserialize(lStream);
-                lReturnValue = mDSAProvider.VerifyHash(lSignature, lHashValue, mSHA1Algorithm);
+                lReturnValue = mRSAProvider.VerifyHash(lSignature, lHashValue, mSHA1Algorithm);
             }
             return lReturnValue;
         }
@@ -256,7 +256,7 @@ namespace Quasavel.RENTELIO.Common.FileIO
 
                 pDoc.XmlResolver = null;
                 pDoc.Load(lStream);
-                lReturnValue = mDSAProvider.VerifyHash(lSignature, lHashValue, mSHA1Algorithm);
+                lReturnValue = mRSAProvider.VerifyHash(lSignature, lHashValue, mSHA1Algorithm);
             }
             return lReturnValue;
         }

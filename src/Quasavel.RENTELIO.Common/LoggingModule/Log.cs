@@ -182,18 +182,18 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
 		/// <summary>
 		/// This is a helper method to build the file name for the log file.
 		/// </summary>
-		/// <param name="mMethodName"></param>
+		/// <param name="pMethodName"></param>
 		/// <returns></returns>
-		private string GenerateFileName(string mMethodName)
+		private string GenerateFileName(string pMethodName)
 		{
 			StringBuilder _filename = new StringBuilder();
-			if(mMethodName == "ComplexMethod" && !String.IsNullOrEmpty(mLinkedMethodName))
+			if(pMethodName == "ComplexMethod" && !String.IsNullOrEmpty(mLinkedMethodName))
 			{
 				_filename.Append(mLinkedMethodName);
 			}
 			else
 			{
-				_filename.Append(mMethodName);
+				_filename.Append(pMethodName);
 			}
 			_filename.Append(" - ");
 			mTimestamp = DateTime.Now.ToString("yyyy-MM-dd-HH-mm-ss");
@@ -262,10 +262,10 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
 			if(mUserData != null &&
 				!String.IsNullOrEmpty(mUserData.UserID))
 			{
-				List<PrintItemRow> _userputs = mUserData.FormatForPrinting();
-				for(i = 0; i < _userputs.Count; i++)
+				List<PrintItemRow> _userPrints = mUserData.FormatForPrinting();
+				for(i = 0; i < _userPrints.Count; i++)
 				{
-					AddRowToPage(_items, ref _page, _userputs[i]);
+					AddRowToPage(_items, ref _page, _userPrints[i]);
 				}
 			}
 
@@ -310,10 +310,10 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
 			// we want the ml300 headers at the end of the log
 			if(currentML300Status != null)
 			{
-				List<PrintItemRow> _items2 = currentML300Status.FormatForPrinting();
-				for(int j = 0; j < _items2.Count; j++)
+				List<PrintItemRow> _ml300Prints = currentML300Status.FormatForPrinting();
+				for(int j = 0; j < _ml300Prints.Count; j++)
 				{
-					AddRowToPage(_items, ref _page, _items2[j]);
+					AddRowToPage(_items, ref _page, _ml300Prints[j]);
 				}
 			}
 			// add audit data if we have it

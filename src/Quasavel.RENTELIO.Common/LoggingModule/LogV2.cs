@@ -271,18 +271,18 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
         /// <summary>
         /// This is a helper method to build the file name for the log file.
         /// </summary>
-        /// <param name="mMethodName"></param>
+        /// <param name="pMethodName"></param>
         /// <returns></returns>
-        protected string GenerateFileName(string mMethodName)
+        protected string GenerateFileName(string pMethodName)
         {
             StringBuilder _filename = new StringBuilder();
-            if (mMethodName == "ComplexMethod" && !String.IsNullOrEmpty(mLinkedMethodName))
+            if (pMethodName == "ComplexMethod" && !String.IsNullOrEmpty(mLinkedMethodName))
             {
                 _filename.Append(mLinkedMethodName);
             }
             else
             {
-                _filename.Append(mMethodName);
+                _filename.Append(pMethodName);
             }
             _filename.Append(" - ");
             mTimestamp = DateTime.Now.ToString("yyyy-MM-dd-HH-mm-ss");

@@ -263,8 +263,8 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
         /// </summary>
         public void ReadLoggingSettingsFromFile()
         {
-            IAppConfiguration vinAppConfig = Locator.Locator.Find<IAppConfiguration>();
-            string logSettingsFilePath = Path.Combine(vinAppConfig.SettingsPath, "Logging.dat");
+            IAppConfiguration appConfig = Locator.Locator.Find<IAppConfiguration>();
+            string logSettingsFilePath = Path.Combine(appConfig.SettingsPath, "Logging.dat");
             if ( File.Exists( logSettingsFilePath ) )
             {  // read the file and read the settings object if possible.				
                 AuditableFile<LoggingSettings> wrappedData = new AuditableFile<LoggingSettings>();
@@ -283,17 +283,17 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
         /// </summary>
         public void WriteLoggingSettingsToFile()
         {
-            IAppConfiguration vinAppConfig = Locator.Locator.Find<IAppConfiguration>();
-            DirectoryInfo dirInfo = new DirectoryInfo(vinAppConfig.SettingsPath);
+            IAppConfiguration appConfig = Locator.Locator.Find<IAppConfiguration>();
+            DirectoryInfo dirInfo = new DirectoryInfo(appConfig.SettingsPath);
             if (!dirInfo.Exists)
             {
-                Directory.CreateDirectory(vinAppConfig.SettingsPath);
+                Directory.CreateDirectory(appConfig.SettingsPath);
             }
             AuditableFile<LoggingSettings> wrappedData = new AuditableFile<LoggingSettings>();
             wrappedData.Data = this.mLoggingSettings;
             wrappedData.AddAuditEntry(new AuditEntry(DateTime.Now, "System"));
             IRSAFileIOHelper fileWriter = new RSAFileIOHelper();
-            string filename = Path.Combine(vinAppConfig.SettingsPath, "Logging.dat");
+            string filename = Path.Combine(appConfig.SettingsPath, "Logging.dat");
             fileWriter.WriteFile<AuditableFile<LoggingSettings>>(wrappedData, filename, (int)this.LoggingSettings.Version, "LoggingSettings");
         }        
 

@@ -124,12 +124,12 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
         /// <summary>
         /// Generates its file name.
         /// </summary>
-        /// <param name="mMethodName"></param>
+        /// <param name="pMethodName"></param>
         /// <returns></returns>
-        private string GenerateFileName(string mMethodName)
+        private string GenerateFileName(string pMethodName)
         {
             StringBuilder sbFilename = new StringBuilder();
-            sbFilename.Append(mMethodName);
+            sbFilename.Append(pMethodName);
             sbFilename.Append(" - ");
             sbFilename.Append(System.DateTime.Now.ToString("yyyy-MM-dd-HH-mm"));
             sbFilename.Append(".hlf");

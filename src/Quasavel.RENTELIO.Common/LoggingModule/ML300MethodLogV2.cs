@@ -109,15 +109,15 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
 
         private bool SDCardIsPresent()
         {
-            DirectoryInfo f = new DirectoryInfo(Locator.Locator.Find<IAppConfiguration>().ExternalSDCardPath);
-            return f.Exists;
+            DirectoryInfo directory = new DirectoryInfo(Locator.Locator.Find<IAppConfiguration>().ExternalSDCardPath);
+            return directory.Exists;
         }
 
-        private string GenerateFileName(string mMethodName)
+        private string GenerateFileName(string pMethodName)
         {
             StringBuilder stringBuilder = new StringBuilder();
             
-            stringBuilder.Append(mMethodName);
+            stringBuilder.Append(pMethodName);
             stringBuilder.Append(" - ");
             stringBuilder.Append(DateTime.Now.ToString("yyyy-MM-dd-HH-mm"));
             stringBuilder.Append(".hlf");
@@ -135,7 +135,7 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
             LoggingSettings logSettings = Locator.Locator.Find<ILogging>().GetLoggingSettings();
             if (logSettings.WizardsToLog.Contains(mMethodName) || logSettings.IsCFR21Part11Required)
             {
-                IRSAFileIOHelper fileURLHelper = new RSAFileIOHelper();
+                IRSAFileIOHelper fileIOHelper = new RSAFileIOHelper();
 
                 mFilename = GenerateFileName(mMethodName);
 
@@ -146,7 +146,7 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
                 {
                     directory.Create();
                 }
-                fileURLHelper.WriteFileNoOverride(this, logSettings.LogDirectory + mFilename, 1, "ML300MethodLog");
+                fileIOHelper.WriteFileNoOverride(this, logSettings.LogDirectory + mFilename, 1, "ML300MethodLog");
             }
         }
 

@@ -30,9 +30,9 @@ namespace Quasavel.RENTELIO.Common.MethodData
             {
                 results = new RentelioDataSet();
             }
-            catch (Exception pEx)
+            catch (Exception lException)
             {
-                throw new Exception("Failed to create the ComplexMethodData interface.", pEx);
+                throw new Exception("Failed to create the ComplexMethodData interface.", lException);
             }
 
 			return results;
@@ -97,10 +97,10 @@ namespace Quasavel.RENTELIO.Common.MethodData
 			{
 				reader.ReadStartElement("Variable");
 
-                Variable lHomeMadeVar = (Variable)varDeserializer.Deserialize(reader);
+                Variable lVariable = (Variable)varDeserializer.Deserialize(reader);
                   
 				reader.ReadEndElement();
-                this.Add(lHomeMadeVar.DefaultName, lHomeMadeVar);
+                this.Add(lVariable.DefaultName, lVariable);
 
 				reader.MoveToContent();
 			}

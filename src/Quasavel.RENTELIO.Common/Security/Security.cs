@@ -319,10 +319,10 @@ namespace Quasavel.RENTELIO.Common.Security
             System.Reflection.FieldInfo[] fieldInfoList = tempEnum.GetType().GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public);
             for (int listIndex = 0; listIndex < fieldInfoList.Length; listIndex++)
             {
-                Object foo = fieldInfoList[listIndex].GetValue(tempEnum);
-                if (Enum.IsDefined(typeof(UserRole), foo))
+                Object roleValue = fieldInfoList[listIndex].GetValue(tempEnum);
+                if (Enum.IsDefined(typeof(UserRole), roleValue))
                 {
-                    roleMask |= (UInt32)fieldInfoList[listIndex].GetValue(tempEnum);
+                    roleMask |= (UInt32)roleValue;
                 }
             }
 
