@@ -58,13 +58,10 @@ namespace Quasavel.RENTELIO.Common
 				{
                     // Check for the file name ignoring the configuration code.
                     FileInfo lRefFileInfo = new FileInfo(pFullFileNameAndPath);
-                    DirectoryInfo lDirectory = lRefFileInfo.Directory;
                     string fileNameWithoutExtension = Path.GetFileNameWithoutExtension(lRefFileInfo.Name);
 
                     // Remove the "Config" part of the file name and add underscore
                     fileNameWithoutExtension = "\\" + GetNameWithoutConfigCode(fileNameWithoutExtension) + "_";
-                    List<FileInfo> lAllFiles = new List<FileInfo>(lDirectory.GetFiles());
-
                     List<FileInfo> lFilteredList = GetListOfFilesWithMatchingName(pFullFileNameAndPath);
 
                     // Now make sure that the megastar name also matches (might contain the extension)

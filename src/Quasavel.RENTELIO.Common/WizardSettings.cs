@@ -524,7 +524,7 @@ namespace Quasavel.RENTELIO.Common
             {
                 if (s.Key == "AirGapTrigger")
                 {
-                    displayAirGap = ((((WizardPickSetting)s).CurrentValue == "Off") ? false : true);
+                    displayAirGap = ((WizardPickSetting)s).CurrentValue != "Off";
                     break;
                 }
             }

@@ -71,8 +71,6 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
         {
             List<PrintItemRow> lRows = new List<PrintItemRow>();
 
-            StringBuilder lBuilder = new StringBuilder();
-
             string lHeaderText = mStrings.GetStringWithStoredCulture("txtControllerInformation");
 
             //Draw the line between the header and the content

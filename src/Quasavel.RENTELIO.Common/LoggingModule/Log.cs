@@ -437,9 +437,7 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
 													Log.FOOTER_SPACER_WIDTH);
 				_footerColumns.Add(_footerColumn);
 
-				DateTime _timestamp = System.DateTime.Now;
-
-				_footerColumn = new PrintItemColumn(String.Format("{0:MM/dd/yy}", _timestamp),
+				_footerColumn = new PrintItemColumn(String.Format("{0:MM/dd/yy}", DateTime.Now),
 													pages[i].PageFooterHeight,
 													Log.FOOTER_DATE_WIDTH);
 				_footerColumns.Add(_footerColumn);

@@ -221,8 +221,7 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
                 PrintItemColumn aSpace = new PrintItemColumn(string.Empty, pages[x].PageFooterHeight, FOOTER_SPACER_WIDTH);
                 aFooter.Add(aSpace);
 
-                DateTime aTempDate = DateTime.Now;
-                string aShortDate = string.Format("{0:MM/dd/yy}", aTempDate);
+                string aShortDate = string.Format("{0:MM/dd/yy}", DateTime.Now);
 
                 PrintItemColumn aDate = new PrintItemColumn(aShortDate, pages[x].PageFooterHeight, 75);
                 aFooter.Add(aDate);

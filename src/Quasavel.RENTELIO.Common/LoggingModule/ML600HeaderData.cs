@@ -191,7 +191,6 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
         public List<PrintItemRow> FormatForDualPump()
         {
             List<PrintItemRow> retVal = new List<PrintItemRow>();
-            StringBuilder tempStr1 = new StringBuilder();
             retVal.Add(new PrintItemRow(PrintFormatter.DrawLine(100)));
             retVal.Add(new PrintItemRow(""));
             retVal.Add(new PrintItemRow(mStrings.GetStringWithStoredCulture("ML600PumpInformation"), PrintFormatter.GetCenteredStringFormat(), FontStyle.Bold));
@@ -246,7 +245,6 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
         {
             List<PrintItemRow> retVal = new List<PrintItemRow>();
 
-            StringBuilder tempStr1 = new StringBuilder();
             retVal.Add(new PrintItemRow(PrintFormatter.DrawLine(100)));
             retVal.Add(new PrintItemRow(""));
             retVal.Add(new PrintItemRow(mStrings.GetStringWithStoredCulture("ML600PumpInformation"), PrintFormatter.GetCenteredStringFormat(), FontStyle.Bold));

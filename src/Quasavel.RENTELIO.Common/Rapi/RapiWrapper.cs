@@ -155,7 +155,7 @@ namespace Quasavel.RENTELIO.Common.Rapi
                 }
             }
             // Here the remote file is opened for read/write with a truncate to zero flag.
-            int remoteFile = CeCreateFile(@pRemoteFile,
+            int remoteFile = CeCreateFile(pRemoteFile,
                                             GENERIC_READ | GENERIC_WRITE,
                                             0,
                                             0,
@@ -200,7 +200,7 @@ namespace Quasavel.RENTELIO.Common.Rapi
         {
             bool result = false;
             pFindData = new CE_FIND_DATA();
-            int fileFound = CeFindFirstFile(@pRemoteFile, ref pFindData);
+            int fileFound = CeFindFirstFile(pRemoteFile, ref pFindData);
             result = (INVALID_HANDLE_VALUE != fileFound);
             if (result)
                 CeFindClose(fileFound);

@@ -75,7 +75,6 @@ namespace Quasavel.RENTELIO.Common.Security
                     Directory.CreateDirectory(mUserDataPath);
                 }
 
-                User user = new User();
                 String[] files = Directory.GetFiles(mUserDataPath, String.Format("*.{0}", "user"));
                 foreach (String filePath in files)
                 {
@@ -723,7 +722,7 @@ namespace Quasavel.RENTELIO.Common.Security
 
             RSAFileIOHelper fileIO = new RSAFileIOHelper();
             String filePath = Path.Combine(mUserDataPath, String.Format("{0}.{1}", auditableFile.Data.UserGuid, "user"));
-            fileIO.WriteFile<AuditableFile<User>>(auditableFile, filePath.ToString(), Security.SecurityFileVersion,
+            fileIO.WriteFile<AuditableFile<User>>(auditableFile, filePath, Security.SecurityFileVersion,
                 pUser.UserGuid.ToString());
         }
 

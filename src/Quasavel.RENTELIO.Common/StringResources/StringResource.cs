@@ -73,9 +73,7 @@ namespace Quasavel.RENTELIO.Common.StringResources
                 throw new ArgumentNullException("pKey");
             }
 
-            string tmpString = GetResourceStringWithStoredCulture(pKey);
-
-            return tmpString;
+            return GetResourceStringWithStoredCulture(pKey);
         }
 
         /// <summary>
