@@ -61,14 +61,14 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
             outList.Add(editHeaderRow);
             outList.Add(spacer);
 
-            PrintItemRow modifiedByRow = new PrintItemRow(8, FontStyle.Regular);
-            modifiedByRow.AddColumnPrintItem(string.Empty, 30);
-            modifiedByRow.AddColumnPrintItem(string.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("txtLastModifiedByUser"), mLastChangeByUserID), 750);
+            PrintItemRow modifiedByRow = new PrintItemRow(PrintFormatter.EIGHT_POINT_FONT, FontStyle.Regular);
+            modifiedByRow.AddColumnPrintItem(string.Empty, PrintFormatter.RECTANGLE_WIDTH_SPACER);
+            modifiedByRow.AddColumnPrintItem(string.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("txtLastModifiedByUser"), mLastChangeByUserID), PrintFormatter.ONE_COLUMN_FIXED_LENGTH_WITH_SPACER);
             outList.Add(modifiedByRow);
 
-            PrintItemRow modifiedDateRow = new PrintItemRow(8, FontStyle.Regular);
-            modifiedDateRow.AddColumnPrintItem(string.Empty, 30);
-            modifiedDateRow.AddColumnPrintItem(string.Format("{0}: {1:MM/dd/yy H:mm:ss}", mStrings.GetStringWithStoredCulture("txtLastModified"), mLastChangeDateTime), 750);
+            PrintItemRow modifiedDateRow = new PrintItemRow(PrintFormatter.EIGHT_POINT_FONT, FontStyle.Regular);
+            modifiedDateRow.AddColumnPrintItem(string.Empty, PrintFormatter.RECTANGLE_WIDTH_SPACER);
+            modifiedDateRow.AddColumnPrintItem(string.Format("{0}: {1:MM/dd/yy H:mm:ss}", mStrings.GetStringWithStoredCulture("txtLastModified"), mLastChangeDateTime), PrintFormatter.ONE_COLUMN_FIXED_LENGTH_WITH_SPACER);
             outList.Add(modifiedDateRow);
 
             return outList;

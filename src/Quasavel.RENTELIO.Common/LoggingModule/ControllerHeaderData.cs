@@ -83,22 +83,22 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
 
             //Add the two items (serial number and software version) for the controller on one line with some identification text
 
-            PrintItemRow lFirstRow = new PrintItemRow(8, FontStyle.Regular);
+            PrintItemRow lFirstRow = new PrintItemRow(PrintFormatter.EIGHT_POINT_FONT, FontStyle.Regular);
 
-            lFirstRow.AddColumnPrintItem(String.Empty, 30);
-            lFirstRow.AddColumnPrintItem(String.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("txtMACAddress"), mSerialNumber), 375);
-            lFirstRow.AddColumnPrintItem(String.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("txtSoftwareVersion"), mSoftwareVersion), 375);
+            lFirstRow.AddColumnPrintItem(String.Empty, PrintFormatter.RECTANGLE_WIDTH_SPACER);
+            lFirstRow.AddColumnPrintItem(String.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("txtMACAddress"), mSerialNumber), PrintFormatter.TWO_COLUMN_FIXED_LENGTH_WITH_SPACER);
+            lFirstRow.AddColumnPrintItem(String.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("txtSoftwareVersion"), mSoftwareVersion), PrintFormatter.TWO_COLUMN_FIXED_LENGTH_WITH_SPACER);
       
             lRows.Add(lFirstRow);
 
-            PrintItemRow lSecondRow = new PrintItemRow(8, FontStyle.Regular);
+            PrintItemRow lSecondRow = new PrintItemRow(PrintFormatter.EIGHT_POINT_FONT, FontStyle.Regular);
 
-            lSecondRow.AddColumnPrintItem(String.Empty, 30);
-            lSecondRow.AddColumnPrintItem(String.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("txtControllerName"), mFriendlyName), 375);
+            lSecondRow.AddColumnPrintItem(String.Empty, PrintFormatter.RECTANGLE_WIDTH_SPACER);
+            lSecondRow.AddColumnPrintItem(String.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("txtControllerName"), mFriendlyName), PrintFormatter.TWO_COLUMN_FIXED_LENGTH_WITH_SPACER);
 
             if (String.IsNullOrEmpty(mPluginVersion) == false)
             {
-                    lSecondRow.AddColumnPrintItem(String.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("txtPluginVersion"), mPluginVersion) , 375);
+                    lSecondRow.AddColumnPrintItem(String.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("txtPluginVersion"), mPluginVersion) , PrintFormatter.TWO_COLUMN_FIXED_LENGTH_WITH_SPACER);
             }
 
             lRows.Add(lSecondRow);

@@ -461,21 +461,21 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
 				_pItemRows.Add(new PrintItemRow(""));
 
 				// manually seeding spacer because automatic spacer isnt enough
-				PrintItemRow row = new PrintItemRow(8, FontStyle.Regular);
-				row.AddColumnPrintItem(string.Empty, 30);
-				row.AddColumnPrintItem(String.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("txtUserID"), _signature.UserID), 750);
+				PrintItemRow row = new PrintItemRow(PrintFormatter.EIGHT_POINT_FONT, FontStyle.Regular);
+				row.AddColumnPrintItem(string.Empty, PrintFormatter.RECTANGLE_WIDTH_SPACER);
+				row.AddColumnPrintItem(String.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("txtUserID"), _signature.UserID), PrintFormatter.ONE_COLUMN_FIXED_LENGTH_WITH_SPACER);
 				_pItemRows.Add(row);
 
-				row = new PrintItemRow(8, FontStyle.Regular);
-				row.AddColumnPrintItem(string.Empty, 30);
-				row.AddColumnPrintItem(String.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("txtFirstName"), _signature.UserFirstName), 375);
-				row.AddColumnPrintItem(String.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("txtLastName"), _signature.UserLastName), 375);
+				row = new PrintItemRow(PrintFormatter.EIGHT_POINT_FONT, FontStyle.Regular);
+				row.AddColumnPrintItem(string.Empty, PrintFormatter.RECTANGLE_WIDTH_SPACER);
+				row.AddColumnPrintItem(String.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("txtFirstName"), _signature.UserFirstName), PrintFormatter.TWO_COLUMN_FIXED_LENGTH_WITH_SPACER);
+				row.AddColumnPrintItem(String.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("txtLastName"), _signature.UserLastName), PrintFormatter.TWO_COLUMN_FIXED_LENGTH_WITH_SPACER);
 				_pItemRows.Add(row);
 
-				row = new PrintItemRow(8, FontStyle.Regular);
-				row.AddColumnPrintItem(string.Empty, 30);
-				row.AddColumnPrintItem(String.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("txtState"), mStrings.GetStringWithStoredCulture(_signature.State)), 375);
-				row.AddColumnPrintItem(String.Format("{0}: {1:MM/dd/yy H:mm:ss}", mStrings.GetStringWithStoredCulture("txtTimestamp"), _signature.Timestamp), 375);
+				row = new PrintItemRow(PrintFormatter.EIGHT_POINT_FONT, FontStyle.Regular);
+				row.AddColumnPrintItem(string.Empty, PrintFormatter.RECTANGLE_WIDTH_SPACER);
+				row.AddColumnPrintItem(String.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("txtState"), mStrings.GetStringWithStoredCulture(_signature.State)), PrintFormatter.TWO_COLUMN_FIXED_LENGTH_WITH_SPACER);
+				row.AddColumnPrintItem(String.Format("{0}: {1:MM/dd/yy H:mm:ss}", mStrings.GetStringWithStoredCulture("txtTimestamp"), _signature.Timestamp), PrintFormatter.TWO_COLUMN_FIXED_LENGTH_WITH_SPACER);
 				_pItemRows.Add(row);
 			}
 

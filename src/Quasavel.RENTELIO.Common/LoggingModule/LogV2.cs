@@ -20,7 +20,9 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
     {
         // print justification widths for page footer
         protected const int FOOTER_METHOD_NAME_WIDTH = 325;
+        protected const int FOOTER_PAGE_OF_WIDTH = 130;
         protected const int FOOTER_SPACER_WIDTH = 260;
+        protected const int FOOTER_DATE_WIDTH = 75;
 
         protected StringResource mStrings; // printable string values
 
@@ -343,11 +345,11 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
 
                 lFooter.Add(new PrintItemColumn(string.Format("{0} {1} {2} {3}",
                     mStrings.GetStringWithStoredCulture("txtPage"), (x + 1), mStrings.GetStringWithStoredCulture("txtOf"), pages.Count),
-                    pages[x].PageFooterHeight, 130));
+                    pages[x].PageFooterHeight, FOOTER_PAGE_OF_WIDTH));
 
                 lFooter.Add(new PrintItemColumn(string.Empty, pages[x].PageFooterHeight, FOOTER_SPACER_WIDTH));
 
-                lFooter.Add(new PrintItemColumn(string.Format("{0:MM/dd/yy}", DateTime.Now), pages[x].PageFooterHeight, 75));
+                lFooter.Add(new PrintItemColumn(string.Format("{0:MM/dd/yy}", DateTime.Now), pages[x].PageFooterHeight, FOOTER_DATE_WIDTH));
 
                 pages[x].AddPageFooter(lFooter, null);
             }
@@ -367,21 +369,21 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
                     PrintFormatter.GetCenteredStringFormat(), FontStyle.Bold));
                 lReturn.Add(new PrintItemRow(""));
 
-                PrintItemRow lRow = new PrintItemRow(8, FontStyle.Regular);
-                lRow.AddColumnPrintItem(string.Empty, 30);
-                lRow.AddColumnPrintItem(string.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("txtUserID"), lSignature.UserID), 750);
+                PrintItemRow lRow = new PrintItemRow(PrintFormatter.EIGHT_POINT_FONT, FontStyle.Regular);
+                lRow.AddColumnPrintItem(string.Empty, PrintFormatter.RECTANGLE_WIDTH_SPACER);
+                lRow.AddColumnPrintItem(string.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("txtUserID"), lSignature.UserID), PrintFormatter.ONE_COLUMN_FIXED_LENGTH_WITH_SPACER);
                 lReturn.Add(lRow);
 
-                lRow = new PrintItemRow(8, FontStyle.Regular);
-                lRow.AddColumnPrintItem(string.Empty, 30);
-                lRow.AddColumnPrintItem(string.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("txtFirstName"), lSignature.UserFirstName), 375);
-                lRow.AddColumnPrintItem(string.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("txtLastName"), lSignature.UserLastName), 375);
+                lRow = new PrintItemRow(PrintFormatter.EIGHT_POINT_FONT, FontStyle.Regular);
+                lRow.AddColumnPrintItem(string.Empty, PrintFormatter.RECTANGLE_WIDTH_SPACER);
+                lRow.AddColumnPrintItem(string.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("txtFirstName"), lSignature.UserFirstName), PrintFormatter.TWO_COLUMN_FIXED_LENGTH_WITH_SPACER);
+                lRow.AddColumnPrintItem(string.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("txtLastName"), lSignature.UserLastName), PrintFormatter.TWO_COLUMN_FIXED_LENGTH_WITH_SPACER);
                 lReturn.Add(lRow);
 
-                lRow = new PrintItemRow(8, FontStyle.Regular);
-                lRow.AddColumnPrintItem(string.Empty, 30);
-                lRow.AddColumnPrintItem(string.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("txtState"), mStrings.GetStringWithStoredCulture(lSignature.State)), 375);
-                lRow.AddColumnPrintItem(string.Format("{0}: {1:MM/dd/yy H:mm:ss}", mStrings.GetStringWithStoredCulture("txtTimestamp"), lSignature.Timestamp), 375);
+                lRow = new PrintItemRow(PrintFormatter.EIGHT_POINT_FONT, FontStyle.Regular);
+                lRow.AddColumnPrintItem(string.Empty, PrintFormatter.RECTANGLE_WIDTH_SPACER);
+                lRow.AddColumnPrintItem(string.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("txtState"), mStrings.GetStringWithStoredCulture(lSignature.State)), PrintFormatter.TWO_COLUMN_FIXED_LENGTH_WITH_SPACER);
+                lRow.AddColumnPrintItem(string.Format("{0}: {1:MM/dd/yy H:mm:ss}", mStrings.GetStringWithStoredCulture("txtTimestamp"), lSignature.Timestamp), PrintFormatter.TWO_COLUMN_FIXED_LENGTH_WITH_SPACER);
                 lReturn.Add(lRow);
             }
             return lReturn;

@@ -89,7 +89,7 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
                     lReturnWidth = VOLUME_POSITION_WIDTH_MULTIPLE_PUMPS;
                     break;
                 case eLoggedFields.Spacer:
-                    lReturnWidth = 30;
+                    lReturnWidth = Printing.PrintFormatter.RECTANGLE_WIDTH_SPACER;
                     break;
                 case eLoggedFields.StepType:
                     lReturnWidth = STEP_TYPE_WIDTH;
@@ -142,7 +142,7 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
                     lReturnWidth = VOLUME_POSITION_WIDTH;
                     break;
                 case eLoggedFields.Spacer:
-                    lReturnWidth = 30;
+                    lReturnWidth = Printing.PrintFormatter.RECTANGLE_WIDTH_SPACER;
                     break;
                 case eLoggedFields.StepType:
                     lReturnWidth = STEP_TYPE_WIDTH;

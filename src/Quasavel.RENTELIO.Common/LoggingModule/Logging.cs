@@ -113,7 +113,7 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
             {
                 // Reflection
                 //
-                RegistryKey rkLogSettings = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"Software\Quasavel\LoggingSettings");
+                RegistryKey rkLogSettings = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(LoggingSettings.RegistryPath);
                 if (rkLogSettings == null)
                 {    // Can't read the registry then write needs to be done
                     WriteSettings();
@@ -189,10 +189,10 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
             {
                 // Reflection
                 //   
-                RegistryKey rkLogSettings = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"Software\Quasavel\LoggingSettings");              
+                RegistryKey rkLogSettings = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(LoggingSettings.RegistryPath);              
                 if (rkLogSettings == null)
                 {
-                    rkLogSettings = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"Software\Quasavel\LoggingSettings");              
+                    rkLogSettings = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(LoggingSettings.RegistryPath);              
                 }
 
                 // Get the current settings and write them all in registry
@@ -264,7 +264,7 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
         public void ReadLoggingSettingsFromFile()
         {
             IAppConfiguration appConfig = Locator.Locator.Find<IAppConfiguration>();
-            string logSettingsFilePath = Path.Combine(appConfig.SettingsPath, "Logging.dat");
+            string logSettingsFilePath = Path.Combine(appConfig.SettingsPath, LoggingSettings.LoggingSettingsFile);
             if ( File.Exists( logSettingsFilePath ) )
             {  // read the file and read the settings object if possible.				
                 AuditableFile<LoggingSettings> wrappedData = new AuditableFile<LoggingSettings>();
@@ -293,7 +293,7 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
             wrappedData.Data = this.mLoggingSettings;
             wrappedData.AddAuditEntry(new AuditEntry(DateTime.Now, "System"));
             IRSAFileIOHelper fileWriter = new RSAFileIOHelper();
-            string filename = Path.Combine(appConfig.SettingsPath, "Logging.dat");
+            string filename = Path.Combine(appConfig.SettingsPath, LoggingSettings.LoggingSettingsFile);
             fileWriter.WriteFile<AuditableFile<LoggingSettings>>(wrappedData, filename, (int)this.LoggingSettings.Version, "LoggingSettings");
         }        
 

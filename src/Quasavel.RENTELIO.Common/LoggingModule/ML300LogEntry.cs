@@ -86,24 +86,24 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
         public List<PrintItemRow> FormatForPrinting(PrintItemRowColumnHeaders pHeaders)
         {
             List<PrintItemRow> lList = new List<PrintItemRow>();
-            PrintItemRow lStartRow = new PrintItemRow(8, FontStyle.Regular);
+            PrintItemRow lStartRow = new PrintItemRow(PrintFormatter.EIGHT_POINT_FONT, FontStyle.Regular);
 
-            lStartRow.AddColumnPrintItem(string.Empty, 30);
-            lStartRow.AddColumnPrintItem(string.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("txtStartTime"),StartTime), 375);
-            lStartRow.AddColumnPrintItem(string.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("txtIterationsCompleted"),IterationsCompleted), 375);
+            lStartRow.AddColumnPrintItem(string.Empty, PrintFormatter.RECTANGLE_WIDTH_SPACER);
+            lStartRow.AddColumnPrintItem(string.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("txtStartTime"),StartTime), PrintFormatter.TWO_COLUMN_FIXED_LENGTH_WITH_SPACER);
+            lStartRow.AddColumnPrintItem(string.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("txtIterationsCompleted"),IterationsCompleted), PrintFormatter.TWO_COLUMN_FIXED_LENGTH_WITH_SPACER);
             lList.Add(lStartRow);
 
             if (!string.IsNullOrEmpty(Settings.Instruction))
             {
-                PrintItemRow lInstrRow = new PrintItemRow(8, FontStyle.Regular);
-                lInstrRow.AddColumnPrintItem(string.Empty, 30);
-                lInstrRow.AddColumnPrintItem(string.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("txtInstruction"), Settings.Instruction), (PrintItemRow.A4_ROW_WIDTH - 30));
+                PrintItemRow lInstrRow = new PrintItemRow(PrintFormatter.EIGHT_POINT_FONT, FontStyle.Regular);
+                lInstrRow.AddColumnPrintItem(string.Empty, PrintFormatter.RECTANGLE_WIDTH_SPACER);
+                lInstrRow.AddColumnPrintItem(string.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("txtInstruction"), Settings.Instruction), (PrintItemRow.A4_ROW_WIDTH - PrintFormatter.RECTANGLE_WIDTH_SPACER));
                 lList.Add(lInstrRow);
             }
 
-            PrintItemRow lCancelRow = new PrintItemRow(8, FontStyle.Regular);
-            lCancelRow.AddColumnPrintItem(string.Empty, 30);
-            lCancelRow.AddColumnPrintItem(string.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("txtNumCancellations"), Cancellations), (PrintItemRow.A4_ROW_WIDTH - 30));
+            PrintItemRow lCancelRow = new PrintItemRow(PrintFormatter.EIGHT_POINT_FONT, FontStyle.Regular);
+            lCancelRow.AddColumnPrintItem(string.Empty, PrintFormatter.RECTANGLE_WIDTH_SPACER);
+            lCancelRow.AddColumnPrintItem(string.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("txtNumCancellations"), Cancellations), (PrintItemRow.A4_ROW_WIDTH - PrintFormatter.RECTANGLE_WIDTH_SPACER));
             lList.Add(lCancelRow);
 
             List<string> lSettings = GetBasicAndAdvancedSettingStrings();
@@ -115,13 +115,13 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
                 {
                     if (i < lSettings.Count)
                     {
-                        PrintItemRow lItemRow = new PrintItemRow(8, FontStyle.Regular);
-                        lItemRow.AddColumnPrintItem(string.Empty, 30);
-                        lItemRow.AddColumnPrintItem(lSettings[i], 375);
+                        PrintItemRow lItemRow = new PrintItemRow(PrintFormatter.EIGHT_POINT_FONT, FontStyle.Regular);
+                        lItemRow.AddColumnPrintItem(string.Empty, PrintFormatter.RECTANGLE_WIDTH_SPACER);
+                        lItemRow.AddColumnPrintItem(lSettings[i], PrintFormatter.TWO_COLUMN_FIXED_LENGTH_WITH_SPACER);
                         i++;
                         if (i < lSettings.Count)
                         {
-                            lItemRow.AddColumnPrintItem(lSettings[i], 375);
+                            lItemRow.AddColumnPrintItem(lSettings[i], PrintFormatter.TWO_COLUMN_FIXED_LENGTH_WITH_SPACER);
                             i++;
                         }
                         lList.Add(lItemRow);

@@ -215,7 +215,7 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
 
                 PrintItemColumn aPage = new PrintItemColumn(string.Format("{0} {1} {2} {3}",
                     mStrings.GetStringWithStoredCulture("txtPage"), (x + 1), mStrings.GetStringWithStoredCulture("txtOf"), pages.Count),
-                    pages[x].PageFooterHeight, 130);
+                    pages[x].PageFooterHeight, FOOTER_PAGE_OF_WIDTH);
                 aFooter.Add(aPage);
 
                 PrintItemColumn aSpace = new PrintItemColumn(string.Empty, pages[x].PageFooterHeight, FOOTER_SPACER_WIDTH);
@@ -223,7 +223,7 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
 
                 string aShortDate = string.Format("{0:MM/dd/yy}", DateTime.Now);
 
-                PrintItemColumn aDate = new PrintItemColumn(aShortDate, pages[x].PageFooterHeight, 75);
+                PrintItemColumn aDate = new PrintItemColumn(aShortDate, pages[x].PageFooterHeight, FOOTER_DATE_WIDTH);
                 aFooter.Add(aDate);
 
                 pages[x].AddPageFooter(aFooter, null);
@@ -252,27 +252,27 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
                 aReturn.Add(new PrintItemRow(""));
 
 
-                PrintItemRow aUserData2 = new PrintItemRow(8, FontStyle.Regular);
-                aUserData2.AddColumnPrintItem(string.Empty, 30);
+                PrintItemRow aUserData2 = new PrintItemRow(PrintFormatter.EIGHT_POINT_FONT, FontStyle.Regular);
+                aUserData2.AddColumnPrintItem(string.Empty, PrintFormatter.RECTANGLE_WIDTH_SPACER);
                 aUserData2.AddColumnPrintItem(string.Format("{0}: {1}",
-                    mStrings.GetStringWithStoredCulture("txtUserID"), aSignature.UserID), 750);
+                    mStrings.GetStringWithStoredCulture("txtUserID"), aSignature.UserID), PrintFormatter.ONE_COLUMN_FIXED_LENGTH_WITH_SPACER);
                 aReturn.Add(aUserData2);
 
-                PrintItemRow aUserData3 = new PrintItemRow(8, FontStyle.Regular);
-                aUserData3.AddColumnPrintItem(string.Empty, 30);
+                PrintItemRow aUserData3 = new PrintItemRow(PrintFormatter.EIGHT_POINT_FONT, FontStyle.Regular);
+                aUserData3.AddColumnPrintItem(string.Empty, PrintFormatter.RECTANGLE_WIDTH_SPACER);
                 aUserData3.AddColumnPrintItem(string.Format("{0}: {1}",
-                    mStrings.GetStringWithStoredCulture("txtFirstName"), aSignature.UserFirstName), 375);
+                    mStrings.GetStringWithStoredCulture("txtFirstName"), aSignature.UserFirstName), PrintFormatter.TWO_COLUMN_FIXED_LENGTH_WITH_SPACER);
                 aUserData3.AddColumnPrintItem(string.Format("{0}: {1}",
-                    mStrings.GetStringWithStoredCulture("txtLastName"), aSignature.UserLastName), 375);
+                    mStrings.GetStringWithStoredCulture("txtLastName"), aSignature.UserLastName), PrintFormatter.TWO_COLUMN_FIXED_LENGTH_WITH_SPACER);
                 aReturn.Add(aUserData3);
 
-                PrintItemRow aUserData4 = new PrintItemRow(8, FontStyle.Regular);
-                aUserData4.AddColumnPrintItem(string.Empty, 30);
+                PrintItemRow aUserData4 = new PrintItemRow(PrintFormatter.EIGHT_POINT_FONT, FontStyle.Regular);
+                aUserData4.AddColumnPrintItem(string.Empty, PrintFormatter.RECTANGLE_WIDTH_SPACER);
                 aUserData4.AddColumnPrintItem(string.Format("{0}: {1}",
-                    mStrings.GetStringWithStoredCulture("txtState"), mStrings.GetStringWithStoredCulture(aSignature.State)), 375);
+                    mStrings.GetStringWithStoredCulture("txtState"), mStrings.GetStringWithStoredCulture(aSignature.State)), PrintFormatter.TWO_COLUMN_FIXED_LENGTH_WITH_SPACER);
                 aUserData4.AddColumnPrintItem(string.Format("{0}: {1:MM/dd/yy H:mm:ss}",
                     mStrings.GetStringWithStoredCulture("txtTimestamp"), aSignature.Timestamp),
-                    375);
+                    PrintFormatter.TWO_COLUMN_FIXED_LENGTH_WITH_SPACER);
                 aReturn.Add(aUserData4);
             }
 

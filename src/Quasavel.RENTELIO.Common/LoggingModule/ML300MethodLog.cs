@@ -187,10 +187,10 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
             outList.Add(spacer);
 
             // Method 
-            PrintItemRow methodInfo = new PrintItemRow(8, FontStyle.Regular);
-            methodInfo.AddColumnPrintItem(string.Empty, 30);
-            methodInfo.AddColumnPrintItem(string.Format("{0}: {1}",mStrings.GetStringWithStoredCulture("txtMethodName"), mStrings.GetStringWithStoredCulture(this.mMethodName)), 375);
-            methodInfo.AddColumnPrintItem(string.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("txtMethodVersion"), mPluginVersion), 375);
+            PrintItemRow methodInfo = new PrintItemRow(PrintFormatter.EIGHT_POINT_FONT, FontStyle.Regular);
+            methodInfo.AddColumnPrintItem(string.Empty, PrintFormatter.RECTANGLE_WIDTH_SPACER);
+            methodInfo.AddColumnPrintItem(string.Format("{0}: {1}",mStrings.GetStringWithStoredCulture("txtMethodName"), mStrings.GetStringWithStoredCulture(this.mMethodName)), PrintFormatter.TWO_COLUMN_FIXED_LENGTH_WITH_SPACER);
+            methodInfo.AddColumnPrintItem(string.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("txtMethodVersion"), mPluginVersion), PrintFormatter.TWO_COLUMN_FIXED_LENGTH_WITH_SPACER);
             outList.Add(methodInfo);
 
             
@@ -271,7 +271,7 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
         /// <returns></returns>
         private PrintItemRow FormatColumnHeaders(PrintItemRowColumnHeaders headers)
         {
-            PrintItemRow Headers = new PrintItemRow(8, FontStyle.Bold);
+            PrintItemRow Headers = new PrintItemRow(PrintFormatter.EIGHT_POINT_FONT, FontStyle.Bold);
 
             // Display the headers
             for (int i = 0; i < headers.Headers.Count; ++i)

@@ -68,10 +68,10 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
             retVal.Add(new PrintItemRow(mStrings.GetStringWithStoredCulture("txtMethodInformation"), PrintFormatter.GetCenteredStringFormat(), FontStyle.Bold));
             retVal.Add(new PrintItemRow(""));
 
-            PrintItemRow row1 = new PrintItemRow(8, FontStyle.Regular);
-            row1.AddColumnPrintItem(string.Empty, 30);
-            row1.AddColumnPrintItem(String.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("txtMethodName"), mStrings.GetStringWithStoredCulture(mMethodName)), 375);
-            row1.AddColumnPrintItem(String.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("txtMethodVersion"), PluginVersion), 375);
+            PrintItemRow row1 = new PrintItemRow(PrintFormatter.EIGHT_POINT_FONT, FontStyle.Regular);
+            row1.AddColumnPrintItem(string.Empty, PrintFormatter.RECTANGLE_WIDTH_SPACER);
+            row1.AddColumnPrintItem(String.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("txtMethodName"), mStrings.GetStringWithStoredCulture(mMethodName)), PrintFormatter.TWO_COLUMN_FIXED_LENGTH_WITH_SPACER);
+            row1.AddColumnPrintItem(String.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("txtMethodVersion"), PluginVersion), PrintFormatter.TWO_COLUMN_FIXED_LENGTH_WITH_SPACER);
             retVal.Add(row1);
             retVal.Add(new PrintItemRow(""));
 

@@ -196,45 +196,45 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
             retVal.Add(new PrintItemRow(mStrings.GetStringWithStoredCulture("ML600PumpInformation"), PrintFormatter.GetCenteredStringFormat(), FontStyle.Bold));
             retVal.Add(new PrintItemRow(""));
 
-            PrintItemRow row1 = new PrintItemRow(8, FontStyle.Regular);
-            row1.AddColumnPrintItem(string.Empty, 30);
-            row1.AddColumnPrintItem(String.Format("{0} {1}: {2}", mStrings.GetStringWithStoredCulture("Left"), mStrings.GetStringWithStoredCulture("ValveType"), this.mLeftValveType.ToString()), 375);
-            row1.AddColumnPrintItem(String.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("Type"), this.Type), 375);
+            PrintItemRow row1 = new PrintItemRow(PrintFormatter.EIGHT_POINT_FONT, FontStyle.Regular);
+            row1.AddColumnPrintItem(string.Empty, PrintFormatter.RECTANGLE_WIDTH_SPACER);
+            row1.AddColumnPrintItem(String.Format("{0} {1}: {2}", mStrings.GetStringWithStoredCulture("Left"), mStrings.GetStringWithStoredCulture("ValveType"), this.mLeftValveType.ToString()), PrintFormatter.TWO_COLUMN_FIXED_LENGTH_WITH_SPACER);
+            row1.AddColumnPrintItem(String.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("Type"), this.Type), PrintFormatter.TWO_COLUMN_FIXED_LENGTH_WITH_SPACER);
 
             retVal.Add(row1);
 
-            PrintItemRow row2 = new PrintItemRow(8, FontStyle.Regular);
-            row2.AddColumnPrintItem(string.Empty, 30);
-            row2.AddColumnPrintItem(String.Format("{0} {1}: {2}", mStrings.GetStringWithStoredCulture("Right"), mStrings.GetStringWithStoredCulture("ValveType"), this.mRightValveType.ToString()), 375);
-            row2.AddColumnPrintItem(String.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("SerialNumber"), this.mSerialNumber), 375);
+            PrintItemRow row2 = new PrintItemRow(PrintFormatter.EIGHT_POINT_FONT, FontStyle.Regular);
+            row2.AddColumnPrintItem(string.Empty, PrintFormatter.RECTANGLE_WIDTH_SPACER);
+            row2.AddColumnPrintItem(String.Format("{0} {1}: {2}", mStrings.GetStringWithStoredCulture("Right"), mStrings.GetStringWithStoredCulture("ValveType"), this.mRightValveType.ToString()), PrintFormatter.TWO_COLUMN_FIXED_LENGTH_WITH_SPACER);
+            row2.AddColumnPrintItem(String.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("SerialNumber"), this.mSerialNumber), PrintFormatter.TWO_COLUMN_FIXED_LENGTH_WITH_SPACER);
 
             retVal.Add(row2);
 
-            PrintItemRow row3 = new PrintItemRow(8, FontStyle.Regular);
-            row3.AddColumnPrintItem(string.Empty, 30);
-            row3.AddColumnPrintItem(String.Format("{0} {1}: {2}", mStrings.GetStringWithStoredCulture("Left"), mStrings.GetStringWithStoredCulture("SyringeSize"), PrintFormatter.FormatVolumeToMicroLiters((int)this.mLeftSyringeVolume)), 375);
-            row3.AddColumnPrintItem(String.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("PumpId"), this.mFriendlyName), 375);
+            PrintItemRow row3 = new PrintItemRow(PrintFormatter.EIGHT_POINT_FONT, FontStyle.Regular);
+            row3.AddColumnPrintItem(string.Empty, PrintFormatter.RECTANGLE_WIDTH_SPACER);
+            row3.AddColumnPrintItem(String.Format("{0} {1}: {2}", mStrings.GetStringWithStoredCulture("Left"), mStrings.GetStringWithStoredCulture("SyringeSize"), PrintFormatter.FormatVolumeToMicroLiters((int)this.mLeftSyringeVolume)), PrintFormatter.TWO_COLUMN_FIXED_LENGTH_WITH_SPACER);
+            row3.AddColumnPrintItem(String.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("PumpId"), this.mFriendlyName), PrintFormatter.TWO_COLUMN_FIXED_LENGTH_WITH_SPACER);
 
             retVal.Add(row3);
 
-            PrintItemRow row4 = new PrintItemRow(8, FontStyle.Regular);
-            row4.AddColumnPrintItem(string.Empty, 30);
-            row4.AddColumnPrintItem(String.Format("{0} {1}: {2}", mStrings.GetStringWithStoredCulture("Right"), mStrings.GetStringWithStoredCulture("SyringeSize"), PrintFormatter.FormatVolumeToMicroLiters((int)this.mRightSyringeVolume)), 375);
-            row4.AddColumnPrintItem(String.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("Firmware"), this.mFirmwareVersion), 375);
+            PrintItemRow row4 = new PrintItemRow(PrintFormatter.EIGHT_POINT_FONT, FontStyle.Regular);
+            row4.AddColumnPrintItem(string.Empty, PrintFormatter.RECTANGLE_WIDTH_SPACER);
+            row4.AddColumnPrintItem(String.Format("{0} {1}: {2}", mStrings.GetStringWithStoredCulture("Right"), mStrings.GetStringWithStoredCulture("SyringeSize"), PrintFormatter.FormatVolumeToMicroLiters((int)this.mRightSyringeVolume)), PrintFormatter.TWO_COLUMN_FIXED_LENGTH_WITH_SPACER);
+            row4.AddColumnPrintItem(String.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("Firmware"), this.mFirmwareVersion), PrintFormatter.TWO_COLUMN_FIXED_LENGTH_WITH_SPACER);
 
             retVal.Add(row4);
 
-            PrintItemRow row5 = new PrintItemRow(8, FontStyle.Regular);
-            row5.AddColumnPrintItem(string.Empty, 30);
-            row5.AddColumnPrintItem(String.Format("{0} {1}: {2}", mStrings.GetStringWithStoredCulture("Left"), mStrings.GetStringWithStoredCulture("InitialVolume"), PrintFormatter.FormatVolumeToMicroLiters((int)this.mLeftSyringeInitialVolume)), 375);
+            PrintItemRow row5 = new PrintItemRow(PrintFormatter.EIGHT_POINT_FONT, FontStyle.Regular);
+            row5.AddColumnPrintItem(string.Empty, PrintFormatter.RECTANGLE_WIDTH_SPACER);
+            row5.AddColumnPrintItem(String.Format("{0} {1}: {2}", mStrings.GetStringWithStoredCulture("Left"), mStrings.GetStringWithStoredCulture("InitialVolume"), PrintFormatter.FormatVolumeToMicroLiters((int)this.mLeftSyringeInitialVolume)), PrintFormatter.TWO_COLUMN_FIXED_LENGTH_WITH_SPACER);
             DateTime calTime = ParseDateTime(mLastCalibrationDate);
-            row5.AddColumnPrintItem(String.Format("{0}: {1:MM/dd/yy}", mStrings.GetStringWithStoredCulture("LastCalibrationDate"), calTime), 375);
+            row5.AddColumnPrintItem(String.Format("{0}: {1:MM/dd/yy}", mStrings.GetStringWithStoredCulture("LastCalibrationDate"), calTime), PrintFormatter.TWO_COLUMN_FIXED_LENGTH_WITH_SPACER);
 
             retVal.Add(row5);
 
-            PrintItemRow row6 = new PrintItemRow(8, FontStyle.Regular);
-            row6.AddColumnPrintItem(string.Empty, 30);
-            row6.AddColumnPrintItem(String.Format("{0} {1}: {2}", mStrings.GetStringWithStoredCulture("Right"), mStrings.GetStringWithStoredCulture("InitialVolume"), PrintFormatter.FormatVolumeToMicroLiters((int)this.mRightSyringeInitialVolume)), 375);
+            PrintItemRow row6 = new PrintItemRow(PrintFormatter.EIGHT_POINT_FONT, FontStyle.Regular);
+            row6.AddColumnPrintItem(string.Empty, PrintFormatter.RECTANGLE_WIDTH_SPACER);
+            row6.AddColumnPrintItem(String.Format("{0} {1}: {2}", mStrings.GetStringWithStoredCulture("Right"), mStrings.GetStringWithStoredCulture("InitialVolume"), PrintFormatter.FormatVolumeToMicroLiters((int)this.mRightSyringeInitialVolume)), PrintFormatter.TWO_COLUMN_FIXED_LENGTH_WITH_SPACER);
 
             retVal.Add(row6);
 
@@ -250,32 +250,32 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
             retVal.Add(new PrintItemRow(mStrings.GetStringWithStoredCulture("ML600PumpInformation"), PrintFormatter.GetCenteredStringFormat(), FontStyle.Bold));
             retVal.Add(new PrintItemRow(""));
 
-            PrintItemRow row1 = new PrintItemRow(8, FontStyle.Regular);
-            row1.AddColumnPrintItem(string.Empty, 30);
-            row1.AddColumnPrintItem(String.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("ValveType"), this.mLeftValveType.ToString()), 375);
-            row1.AddColumnPrintItem(String.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("Type"), this.Type), 375);
+            PrintItemRow row1 = new PrintItemRow(PrintFormatter.EIGHT_POINT_FONT, FontStyle.Regular);
+            row1.AddColumnPrintItem(string.Empty, PrintFormatter.RECTANGLE_WIDTH_SPACER);
+            row1.AddColumnPrintItem(String.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("ValveType"), this.mLeftValveType.ToString()), PrintFormatter.TWO_COLUMN_FIXED_LENGTH_WITH_SPACER);
+            row1.AddColumnPrintItem(String.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("Type"), this.Type), PrintFormatter.TWO_COLUMN_FIXED_LENGTH_WITH_SPACER);
 
             retVal.Add(row1);
 
-            PrintItemRow row2 = new PrintItemRow(8, FontStyle.Regular);
-            row2.AddColumnPrintItem(string.Empty, 30);
-            row2.AddColumnPrintItem(String.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("SyringeSize"), PrintFormatter.FormatVolumeToMicroLiters((int)this.mLeftSyringeVolume)), 375);
-            row2.AddColumnPrintItem(String.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("SerialNumber"), this.mSerialNumber), 375);
+            PrintItemRow row2 = new PrintItemRow(PrintFormatter.EIGHT_POINT_FONT, FontStyle.Regular);
+            row2.AddColumnPrintItem(string.Empty, PrintFormatter.RECTANGLE_WIDTH_SPACER);
+            row2.AddColumnPrintItem(String.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("SyringeSize"), PrintFormatter.FormatVolumeToMicroLiters((int)this.mLeftSyringeVolume)), PrintFormatter.TWO_COLUMN_FIXED_LENGTH_WITH_SPACER);
+            row2.AddColumnPrintItem(String.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("SerialNumber"), this.mSerialNumber), PrintFormatter.TWO_COLUMN_FIXED_LENGTH_WITH_SPACER);
 
             retVal.Add(row2);
 
-            PrintItemRow row3 = new PrintItemRow(8, FontStyle.Regular);
-            row3.AddColumnPrintItem(string.Empty, 30);
-            row3.AddColumnPrintItem(String.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("InitialVolume"), PrintFormatter.FormatVolumeToMicroLiters((int)this.mLeftSyringeInitialVolume)), 375);
-            row3.AddColumnPrintItem(String.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("PumpId"), this.mFriendlyName), 375);
+            PrintItemRow row3 = new PrintItemRow(PrintFormatter.EIGHT_POINT_FONT, FontStyle.Regular);
+            row3.AddColumnPrintItem(string.Empty, PrintFormatter.RECTANGLE_WIDTH_SPACER);
+            row3.AddColumnPrintItem(String.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("InitialVolume"), PrintFormatter.FormatVolumeToMicroLiters((int)this.mLeftSyringeInitialVolume)), PrintFormatter.TWO_COLUMN_FIXED_LENGTH_WITH_SPACER);
+            row3.AddColumnPrintItem(String.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("PumpId"), this.mFriendlyName), PrintFormatter.TWO_COLUMN_FIXED_LENGTH_WITH_SPACER);
 
             retVal.Add(row3);
 
-            PrintItemRow row4 = new PrintItemRow(8, FontStyle.Regular);
-            row4.AddColumnPrintItem(string.Empty, 30);
+            PrintItemRow row4 = new PrintItemRow(PrintFormatter.EIGHT_POINT_FONT, FontStyle.Regular);
+            row4.AddColumnPrintItem(string.Empty, PrintFormatter.RECTANGLE_WIDTH_SPACER);
             DateTime calTime = ParseDateTime(mLastCalibrationDate);
-            row4.AddColumnPrintItem(String.Format("{0}: {1:MM/dd/yy}", mStrings.GetStringWithStoredCulture("LastCalibrationDate"), calTime), 375);
-            row4.AddColumnPrintItem(String.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("Firmware"), this.mFirmwareVersion), 375);
+            row4.AddColumnPrintItem(String.Format("{0}: {1:MM/dd/yy}", mStrings.GetStringWithStoredCulture("LastCalibrationDate"), calTime), PrintFormatter.TWO_COLUMN_FIXED_LENGTH_WITH_SPACER);
+            row4.AddColumnPrintItem(String.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("Firmware"), this.mFirmwareVersion), PrintFormatter.TWO_COLUMN_FIXED_LENGTH_WITH_SPACER);
 
             retVal.Add(row4);
 

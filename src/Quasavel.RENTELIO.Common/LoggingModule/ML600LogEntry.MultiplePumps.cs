@@ -17,7 +17,7 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
             PrintItemColumnHeader instructionalTextHeader = null;
             for (int pump = 0; pump < this.mPumpLogEntries.Count; pump++)
             {
-                PrintItemRow row = new PrintItemRow(8, System.Drawing.FontStyle.Regular);
+                PrintItemRow row = new PrintItemRow(PrintFormatter.EIGHT_POINT_FONT, System.Drawing.FontStyle.Regular);
                 foreach (PrintItemColumnHeader currentHeader in pHeaders.Headers)
                 {
                     if (currentHeader.HeaderKey == (int)eLoggedFields.InstructionalText)
@@ -38,7 +38,7 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
 
             if (instructionalTextHeader != null && !String.IsNullOrEmpty(this.InstructionalText))
             {
-                PrintItemRow row = new PrintItemRow(8, System.Drawing.FontStyle.Regular);
+                PrintItemRow row = new PrintItemRow(PrintFormatter.EIGHT_POINT_FONT, System.Drawing.FontStyle.Regular);
                 string formattedInstructionalText = String.Format("\t\t{0}: {1}", instructionalTextHeader.HeaderText, this.InstructionalText);
                 row.AddColumnPrintItem(formattedInstructionalText, LoggedFieldsWidth.GetFieldWidth(eLoggedFields.InstructionalText, false));
                 rows.Add(row);

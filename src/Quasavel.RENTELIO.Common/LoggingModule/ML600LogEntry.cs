@@ -230,7 +230,7 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
         /// <param name="pHeaders">Print headers.</param>
         private void FormatForSinglePump(List<PrintItemRow> rows, PrintItemRowColumnHeaders pHeaders)
         {
-            PrintItemRow row = new PrintItemRow(8, System.Drawing.FontStyle.Regular);
+            PrintItemRow row = new PrintItemRow(PrintFormatter.EIGHT_POINT_FONT, System.Drawing.FontStyle.Regular);
             ML600DeviceLogEntry device = (this.mPumpLogEntries.Count > 0) ? this.mPumpLogEntries[0] : null;
             for (int i = 0; i < pHeaders.Headers.Count; i++)
             {
@@ -241,7 +241,7 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
                     if (!String.IsNullOrEmpty(columnText))
                     {
                         rows.Add(row);
-                        row = new PrintItemRow(8, System.Drawing.FontStyle.Regular);
+                        row = new PrintItemRow(PrintFormatter.EIGHT_POINT_FONT, System.Drawing.FontStyle.Regular);
                         string formattedInstructionalText = String.Format("\t\t{0}: {1}", currentHeader.HeaderText, columnText);
                         row.AddColumnPrintItem(formattedInstructionalText, LoggedFieldsWidth.GetFieldWidth(eLoggedFields.InstructionalText, false));
                     }

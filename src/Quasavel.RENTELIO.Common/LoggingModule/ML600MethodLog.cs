@@ -140,10 +140,10 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
             outList.Add(new PrintItemRow(mStrings.GetStringWithStoredCulture("txtMethodInformation"), PrintFormatter.GetCenteredStringFormat(), FontStyle.Bold));
             outList.Add(new PrintItemRow(""));
 
-            PrintItemRow methodInfo = new PrintItemRow(8, FontStyle.Regular);
-            methodInfo.AddColumnPrintItem(string.Empty, 30);
-            methodInfo.AddColumnPrintItem(string.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("txtMethodName"), mStrings.GetStringWithStoredCulture(this.mMethodName)), 375);
-            methodInfo.AddColumnPrintItem(string.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("txtMethodVersion"), mPluginVersion), 375);
+            PrintItemRow methodInfo = new PrintItemRow(PrintFormatter.EIGHT_POINT_FONT, FontStyle.Regular);
+            methodInfo.AddColumnPrintItem(string.Empty, PrintFormatter.RECTANGLE_WIDTH_SPACER);
+            methodInfo.AddColumnPrintItem(string.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("txtMethodName"), mStrings.GetStringWithStoredCulture(this.mMethodName)), PrintFormatter.TWO_COLUMN_FIXED_LENGTH_WITH_SPACER);
+            methodInfo.AddColumnPrintItem(string.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("txtMethodVersion"), mPluginVersion), PrintFormatter.TWO_COLUMN_FIXED_LENGTH_WITH_SPACER);
             outList.Add(methodInfo);
 
             outList.Add(new PrintItemRow(""));
@@ -152,7 +152,7 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
             // Add the headers once for the method log items, from the fields that were logged.
             bool lMultiplePumps = mML600Headers.Count > 1;
             List<PrintItemColumnHeader> headerList = new List<PrintItemColumnHeader>();
-            PrintItemRow headerRow = new PrintItemRow(8, FontStyle.Bold);
+            PrintItemRow headerRow = new PrintItemRow(PrintFormatter.EIGHT_POINT_FONT, FontStyle.Bold);
             foreach (eLoggedFields field in mLoggedFields)
             {
                 int lWidth = LoggedFieldsWidth.GetFieldWidth(field, lMultiplePumps);

@@ -88,18 +88,18 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
 
             aReturn.Add(new PrintItemRow(""));
 
-            PrintItemRow aUserData1 = new PrintItemRow(8, FontStyle.Regular);
-            aUserData1.AddColumnPrintItem(string.Empty, 30);
+            PrintItemRow aUserData1 = new PrintItemRow(PrintFormatter.EIGHT_POINT_FONT, FontStyle.Regular);
+            aUserData1.AddColumnPrintItem(string.Empty, PrintFormatter.RECTANGLE_WIDTH_SPACER);
             aUserData1.AddColumnPrintItem(string.Format("{0}: {1}",
-                mStrings.GetStringWithStoredCulture("txtUserID"), mUserID), 375);
+                mStrings.GetStringWithStoredCulture("txtUserID"), mUserID), PrintFormatter.TWO_COLUMN_FIXED_LENGTH_WITH_SPACER);
             aReturn.Add(aUserData1);
 
-            PrintItemRow aUserData2 = new PrintItemRow(8, FontStyle.Regular);
-            aUserData2.AddColumnPrintItem(string.Empty, 30);
+            PrintItemRow aUserData2 = new PrintItemRow(PrintFormatter.EIGHT_POINT_FONT, FontStyle.Regular);
+            aUserData2.AddColumnPrintItem(string.Empty, PrintFormatter.RECTANGLE_WIDTH_SPACER);
             aUserData2.AddColumnPrintItem(string.Format("{0}: {1}",
-                mStrings.GetStringWithStoredCulture("txtFirstName"), mUserFirstName), 375);
+                mStrings.GetStringWithStoredCulture("txtFirstName"), mUserFirstName), PrintFormatter.TWO_COLUMN_FIXED_LENGTH_WITH_SPACER);
             aUserData2.AddColumnPrintItem(string.Format("{0}: {1}",
-                mStrings.GetStringWithStoredCulture("txtLastName"), mUserLastName), 375);
+                mStrings.GetStringWithStoredCulture("txtLastName"), mUserLastName), PrintFormatter.TWO_COLUMN_FIXED_LENGTH_WITH_SPACER);
             aReturn.Add(aUserData2);
 
             return aReturn;

@@ -51,7 +51,7 @@ namespace Quasavel.RENTELIO.Common.Printing
         /// </exception>
         public PrintItemColumnHeader(String pHeaderText, int pHeaderSize, int pHeaderKey)
         {
-            if(1 > pHeaderSize || pHeaderSize > 780)
+            if(1 > pHeaderSize || pHeaderSize > PrintItemRow.A4_ROW_WIDTH)
             {
                 throw new ArgumentOutOfRangeException("pHeaderSize");
             }

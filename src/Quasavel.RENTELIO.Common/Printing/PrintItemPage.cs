@@ -145,7 +145,7 @@ namespace Quasavel.RENTELIO.Common.Printing
         /// </summary>        
         public void AddPageHeader(List<PrintItemColumn> pColumns, StringFormat pFormat)
         {    
-           mPageHeader = new PrintItemRow(PAGE_HEADER_HEIGHT, pFormat, 12, FontStyle.Bold);
+           mPageHeader = new PrintItemRow(PAGE_HEADER_HEIGHT, pFormat, PrintFormatter.TWELVE_POINT_FONT, FontStyle.Bold);
 
            for (int x = 0; x < pColumns.Count; x++)
            {
@@ -160,7 +160,7 @@ namespace Quasavel.RENTELIO.Common.Printing
         /// </summary>        
         public void AddPageNote(List<PrintItemColumn> pColumns, StringFormat pFormat)
         {
-            mNoteFooter = new PrintItemRow(PAGE_NOTE_FOOTER_HEIGHT, pFormat, 12, FontStyle.Bold);
+            mNoteFooter = new PrintItemRow(PAGE_NOTE_FOOTER_HEIGHT, pFormat, PrintFormatter.TWELVE_POINT_FONT, FontStyle.Bold);
             for (int x = 0; x < pColumns.Count; x++)
             {
                 mNoteFooter.AddColumnPrintItem(pColumns[x]);
@@ -173,7 +173,7 @@ namespace Quasavel.RENTELIO.Common.Printing
         /// </summary>        
         public void AddPageFooter(List<PrintItemColumn> pColumns, StringFormat pFormat)
         {
-            mPageFooter = new PrintItemRow(PAGE_FOOTER_HEIGHT, pFormat, 10);
+            mPageFooter = new PrintItemRow(PAGE_FOOTER_HEIGHT, pFormat, PrintFormatter.TEN_POINT_FONT);
 
             for (int x = 0; x < pColumns.Count; x++)
             {

@@ -71,7 +71,7 @@ namespace Quasavel.RENTELIO.Common.Printing
 							int pFontSize,
 							FontStyle pFontStyle)
 		{
-			if(pFontSize < 8 || pFontSize > 12) {
+			if(pFontSize < PrintFormatter.EIGHT_POINT_FONT || pFontSize > PrintFormatter.TWELVE_POINT_FONT) {
 				throw new ArgumentOutOfRangeException("pFontSize");
 			}
 			this.mPrintItemColumns = new List<PrintItemColumn>();
@@ -87,7 +87,7 @@ namespace Quasavel.RENTELIO.Common.Printing
 							int pFontSize) : this(pHeight, pStringFormat, pFontSize, FontStyle.Regular) {}
 
 		public PrintItemRow(StringFormat pStringFormat,
-							FontStyle pFontSyle) : this(15, pStringFormat, 10, pFontSyle) {}
+							FontStyle pFontSyle) : this(PrintFormatter.RECTANGLE_HEIGHT_TEN_POINT_FONT, pStringFormat, PrintFormatter.TEN_POINT_FONT, pFontSyle) {}
 
 		public PrintItemRow(int pFontSize,
 							FontStyle pFontStyle) : this(15, null, pFontSize, pFontStyle) {}
@@ -137,7 +137,7 @@ namespace Quasavel.RENTELIO.Common.Printing
 
 		public void AddColumnPrintItem(String pText, int pWidth)
 		{
-			if (pWidth <= 0 || mCurrentWidth + pWidth > 780)
+			if (pWidth <= 0 || mCurrentWidth + pWidth > A4_ROW_WIDTH)
 			{
 				throw new ArgumentOutOfRangeException("pWidth");
 			}
@@ -160,7 +160,7 @@ namespace Quasavel.RENTELIO.Common.Printing
 		/// <param name="pText"></param>
 		public void AddMaxWidthColumnPrintItem(string pText)
 		{
-			if(mCurrentWidth == 780)
+			if(mCurrentWidth == A4_ROW_WIDTH)
 			{
 				throw new ArgumentException(); // should not be able to add anything over max width
 			}

@@ -172,7 +172,7 @@ namespace Quasavel.RENTELIO.Common.Rapi
                     byte[] buffer = new byte[400096];
                     int bytesRead = 0;
                     int bytesWritten = 0;
-                    while ((bytesRead = fs.Read(buffer, 0, 400096)) > 0)
+                    while ((bytesRead = fs.Read(buffer, 0, buffer.Length)) > 0)
                     {
                         if (CeWriteFile(remoteFile,
                             buffer,

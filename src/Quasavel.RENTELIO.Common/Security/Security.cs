@@ -75,7 +75,7 @@ namespace Quasavel.RENTELIO.Common.Security
                     Directory.CreateDirectory(mUserDataPath);
                 }
 
-                String[] files = Directory.GetFiles(mUserDataPath, String.Format("*.{0}", "user"));
+                String[] files = Directory.GetFiles(mUserDataPath, String.Format("*.{0}", User.FileExtension));
                 foreach (String filePath in files)
                 {
                     RSAFileIOHelper fileIOHelper = new RSAFileIOHelper();
@@ -85,9 +85,9 @@ namespace Quasavel.RENTELIO.Common.Security
                     mAuditableUserFile.Add(fileData);
                 }
 
-                User tempUser = new User("default", "", "");
+                User tempUser = new User(User.DefaultUserId, "", "");
                 tempUser.AccountLocked = false;
-                tempUser.HashedPin = GetHash(1234);
+                tempUser.HashedPin = GetHash(User.BuiltInUserPin);
                 tempUser.DatePinned = DateTime.Now;
                 tempUser.ForcePinReset = false;
 
@@ -184,7 +184,7 @@ namespace Quasavel.RENTELIO.Common.Security
                 RSAFileIOHelper fileIO = new RSAFileIOHelper();
                 foreach (FileInfo file in files)
                 {
-                    if (file.Extension.Contains("user"))
+                    if (file.Extension.Contains(User.FileExtension))
                     {
                         AuditableFile<User> auditableFile = new AuditableFile<User>();
                         fileIO.ReadFile<AuditableFile<User>>(file.FullName, Security.SecurityFileVersion, out auditableFile);
@@ -260,10 +260,10 @@ namespace Quasavel.RENTELIO.Common.Security
                 {
                     throw new RENTELIOSecurityException.DuplicateUser("User ID already exists");
                 }
-                if (pUserData.UserID == "default")
+                if (pUserData.UserID == User.DefaultUserId)
                 {
                     throw new RENTELIOSecurityException.InvalidUser(String.Format("'{0}' is a reserved system name.",
-                        "default"));
+                        User.DefaultUserId));
                 }
                 if (String.IsNullOrEmpty(pUserData.UserID))
                 {
@@ -344,7 +344,7 @@ namespace Quasavel.RENTELIO.Common.Security
 
         public void AddUserRole(UserRole pUserRole)
         {
-            if (CurrentUser == null || mCurrentUser.UserID == "default")
+            if (CurrentUser == null || mCurrentUser.UserID == User.DefaultUserId)
             {
                 throw new RENTELIOSecurityException.InvalidUser();
             }
@@ -363,7 +363,7 @@ namespace Quasavel.RENTELIO.Common.Security
 
         public void RemoveUserRole(UserRole pUserRole)
         {
-            if (CurrentUser == null || mCurrentUser.UserID == "default")
+            if (CurrentUser == null || mCurrentUser.UserID == User.DefaultUserId)
             {
                 throw new RENTELIOSecurityException.InvalidUser();
             }
@@ -395,7 +395,7 @@ namespace Quasavel.RENTELIO.Common.Security
                     mAuditableUserFile.Remove(foundUser);
                 }
 
-                String filePath = Path.Combine(mUserDataPath, String.Format("{0}.{1}", fileName, "user"));
+                String filePath = Path.Combine(mUserDataPath, String.Format("{0}.{1}", fileName, User.FileExtension));
                 File.Delete(filePath);
             }
             else
@@ -424,7 +424,7 @@ namespace Quasavel.RENTELIO.Common.Security
             try
             {
                 SetSecurityModel(SecurityModel.Open);
-                UpdateSecuritySettings(5, 180, 5);
+                UpdateSecuritySettings(SecuritySettings.mDefaultLoginRetryAttempts, SecuritySettings.mDefaultPinLife, SecuritySettings.mDefaultPinExpirationWarning);
             }
             catch (Exception exp)
             {
@@ -521,7 +521,7 @@ namespace Quasavel.RENTELIO.Common.Security
                 ResetLoginTracking();
             }
 
-            if (user.UserID == "admin")
+            if (user.UserID == User.AdminUserId)
             {
                 if (mLoginRetryCount >= mSecuritySettings.MaxLoginAttempts)
                 {
@@ -592,7 +592,7 @@ namespace Quasavel.RENTELIO.Common.Security
             {
                 throw new RENTELIOSecurityException.InvalidUser();
             }
-            if (user.UserID == "admin")
+            if (user.UserID == User.AdminUserId)
             {
                 throw new RENTELIOSecurityException.InvalidUser("Can't copy the admin user.");
             }
@@ -636,7 +636,7 @@ namespace Quasavel.RENTELIO.Common.Security
                 fileIO.ReadFile<AuditableFile<User>>(file.FullName, Security.SecurityFileVersion, out auditableFile);
                 User user = auditableFile.Data;
 
-                if (user != null && user.UserID != "admin")
+                if (user != null && user.UserID != User.AdminUserId)
                 {
                     if (pMode == TransferMode.Import && FindUser(user.UserID) != null)
                     {
@@ -721,7 +721,7 @@ namespace Quasavel.RENTELIO.Common.Security
             auditableFile.Data = pUser;
 
             RSAFileIOHelper fileIO = new RSAFileIOHelper();
-            String filePath = Path.Combine(mUserDataPath, String.Format("{0}.{1}", auditableFile.Data.UserGuid, "user"));
+            String filePath = Path.Combine(mUserDataPath, String.Format("{0}.{1}", auditableFile.Data.UserGuid, User.FileExtension));
             fileIO.WriteFile<AuditableFile<User>>(auditableFile, filePath, Security.SecurityFileVersion,
                 pUser.UserGuid.ToString());
         }
@@ -757,7 +757,7 @@ namespace Quasavel.RENTELIO.Common.Security
         {
             try
             {
-                RegistryKey securityReadKey = Registry.LocalMachine.OpenSubKey("Software\\Quasavel\\SecuritySettings");
+                RegistryKey securityReadKey = Registry.LocalMachine.OpenSubKey(SecuritySettings.RegistryPath);
                 if (securityReadKey == null)
                 {
                     WriteSecuritySettings();
@@ -813,11 +813,11 @@ namespace Quasavel.RENTELIO.Common.Security
         {
             try
             {
-                RegistryKey securityWriteKey = Registry.LocalMachine.CreateSubKey("Software\\Quasavel\\SecuritySettings");
+                RegistryKey securityWriteKey = Registry.LocalMachine.CreateSubKey(SecuritySettings.RegistryPath);
 
                 if (securityWriteKey == null)
                 {
-                    securityWriteKey = Registry.LocalMachine.CreateSubKey("Software\\Quasavel\\SecuritySettings");
+                    securityWriteKey = Registry.LocalMachine.CreateSubKey(SecuritySettings.RegistryPath);
                 }
 
                 System.Reflection.PropertyInfo[] settingsDataAsFieldInfoList = this.SecuritySettings.GetType().GetProperties();
@@ -867,7 +867,7 @@ namespace Quasavel.RENTELIO.Common.Security
         public void ReadSecuritySettingsFromFile()
         {
             IAppConfiguration appConfiguration = Locator.Locator.Find<IAppConfiguration>();
-            string securitySettingsFile = System.IO.Path.Combine(appConfiguration.SettingsPath, "Security.dat");
+            string securitySettingsFile = System.IO.Path.Combine(appConfiguration.SettingsPath, SecuritySettings.SecuritySettingsFile);
 
             if (System.IO.File.Exists(securitySettingsFile))
             {
@@ -900,7 +900,7 @@ namespace Quasavel.RENTELIO.Common.Security
             tempFile.Data = mSecuritySettings;
             tempFile.AddAuditEntry(new AuditEntry(DateTime.Now, mCurrentUser.UserID));
             IRSAFileIOHelper io = new RSAFileIOHelper();
-            string securitySettingsPath = System.IO.Path.Combine(appConfiguration.SettingsPath, "Security.dat");
+            string securitySettingsPath = System.IO.Path.Combine(appConfiguration.SettingsPath, SecuritySettings.SecuritySettingsFile);
             io.WriteFile<AuditableFile<SecuritySettings>>(tempFile, securitySettingsPath, (int)this.SecuritySettings.Version, "SecuritySettings");
         }
 
