@@ -271,16 +271,16 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
         /// <returns></returns>
         private PrintItemRow FormatColumnHeaders(PrintItemRowColumnHeaders headers)
         {
-            PrintItemRow Headers = new PrintItemRow(PrintFormatter.EIGHT_POINT_FONT, FontStyle.Bold);
+            PrintItemRow headerRow = new PrintItemRow(PrintFormatter.EIGHT_POINT_FONT, FontStyle.Bold);
 
             // Display the headers
             for (int i = 0; i < headers.Headers.Count; ++i)
             {
                 PrintItemColumnHeader header = headers.Headers[i];
-                Headers.AddColumnPrintItem(header.HeaderText, header.HeaderSize);
+                headerRow.AddColumnPrintItem(header.HeaderText, header.HeaderSize);
             }
 
-            return Headers;
+            return headerRow;
         }
 
         private DateTime ParseDateTime(string pDateTimeAsString)

@@ -764,8 +764,8 @@ namespace Quasavel.RENTELIO.Common.Security
                     return;
                 }
 
-                System.Reflection.PropertyInfo[] settingsDataAsFieldInfoList = this.SecuritySettings.GetType().GetProperties();
-                foreach (System.Reflection.PropertyInfo property in settingsDataAsFieldInfoList)
+                System.Reflection.PropertyInfo[] settingsProperties = this.SecuritySettings.GetType().GetProperties();
+                foreach (System.Reflection.PropertyInfo property in settingsProperties)
                 {
                     try
                     {
@@ -820,11 +820,11 @@ namespace Quasavel.RENTELIO.Common.Security
                     securityWriteKey = Registry.LocalMachine.CreateSubKey(SecuritySettings.RegistryPath);
                 }
 
-                System.Reflection.PropertyInfo[] settingsDataAsFieldInfoList = this.SecuritySettings.GetType().GetProperties();
+                System.Reflection.PropertyInfo[] settingsProperties = this.SecuritySettings.GetType().GetProperties();
 
                 object tempResult;
 
-                foreach (System.Reflection.PropertyInfo property in settingsDataAsFieldInfoList)
+                foreach (System.Reflection.PropertyInfo property in settingsProperties)
                 {
                     try
                     {
