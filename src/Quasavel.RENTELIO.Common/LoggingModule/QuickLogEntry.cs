@@ -92,13 +92,13 @@ namespace Quasavel.RENTELIO.Common.LoggingModule
             {
                 PrintItemRow lInstrRow = new PrintItemRow(PrintFormatter.EIGHT_POINT_FONT, FontStyle.Regular);
                 lInstrRow.AddColumnPrintItem(string.Empty, PrintFormatter.RECTANGLE_WIDTH_SPACER);
-                lInstrRow.AddColumnPrintItem(string.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("txtInstruction"), Settings.Instruction), (PrintItemRow.A4_ROW_WIDTH - PrintFormatter.RECTANGLE_WIDTH_SPACER));
+                lInstrRow.AddColumnPrintItem(string.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("txtInstruction"), Settings.Instruction), PrintFormatter.ONE_COLUMN_FIXED_LENGTH_WITH_SPACER);
                 lList.Add(lInstrRow);
             }
 
             PrintItemRow lCancelRow = new PrintItemRow(PrintFormatter.EIGHT_POINT_FONT, FontStyle.Regular);
             lCancelRow.AddColumnPrintItem(string.Empty, PrintFormatter.RECTANGLE_WIDTH_SPACER);
-            lCancelRow.AddColumnPrintItem(string.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("txtNumCancellations"), Cancellations), (PrintItemRow.A4_ROW_WIDTH - PrintFormatter.RECTANGLE_WIDTH_SPACER));
+            lCancelRow.AddColumnPrintItem(string.Format("{0}: {1}", mStrings.GetStringWithStoredCulture("txtNumCancellations"), Cancellations), PrintFormatter.ONE_COLUMN_FIXED_LENGTH_WITH_SPACER);
             lList.Add(lCancelRow);
 
             List<string> lSettings = GetBasicAndAdvancedSettingStrings();
